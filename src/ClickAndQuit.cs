@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+using UnityEngine.UI;
+
+
+public class ClickAndQuit : MonoBehaviour
+{
+
+	void Start()
+	{
+				
+	}
+
+	public void exitApplication()
+	{
+		Application.Quit();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+namespace Galbevel.Data{
+	public class PreUIData 
+	{
+		public string code ;
+		public string message;
+	}
+	
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Both parameters are bool, so swapping state and zWrite still compiles.
+/// </summary>
+public delegate void HighlightingEventHandler(bool state, bool zWrite);

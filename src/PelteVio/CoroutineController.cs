@@ -1,0 +1,9 @@
+using UnityEngine;
+using PelteVio.Core;
+
+namespace PelteVio
+{
+    public class CoroutineController : DDOLSingleton<CoroutineController>
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace PelteVio
+{
+    public class Defines : MonoBehaviour
+    {
+
+        // Use this for initialization
+        void Start()
+        {
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+        }
+    }
+}

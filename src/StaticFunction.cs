@@ -1,0 +1,8 @@
+using UnityEngine;
+public class StaticFunction
+{
+    public static string GetPersistentDataPath()
+    {
+        return Application.persistentDataPath + "/ZalteVio/";
+    }
+}
