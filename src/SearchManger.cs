@@ -9,7 +9,6 @@ using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using PelteVio;
 
 using EnhancedUI.EnhancedScroller;
-using EnhancedScrollerDemos.SuperSimpleDemo;
 
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using EnhancedUI.EnhancedScroller;
-using EnhancedScrollerDemos.SuperSimpleDemo;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -1,6 +1,5 @@
 using System;
 using SimpleJSON;
-using Debuger;
 
 namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 {
@@ -22,10 +21,10 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 		
 		public BrandData (string _name, string _icon_name, string _url)
 		{
-			Debuger.Debuger.Log ("Data, create BrandData");
+			Debuger.Log ("Data, create BrandData");
 			
 			
-			Debuger.Debuger.Log ("Url: " + _url);
+			Debuger.Log ("Url: " + _url);
 			dataType = DataType.BrandData;
 			brand_name = _name;
 			
@@ -46,10 +45,10 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 					
 				}
 				
-				Debuger.Debuger.Log ("brand icon name :" + _icon_name);
+				Debuger.Log ("brand icon name :" + _icon_name);
 				
 			} else {
-				Debuger.Debuger.Log ("brand icon url is null");
+				Debuger.Log ("brand icon url is null");
 				
 			}
 			// Stored even when null, so brand_icon_url can be null while brand_icon_name stays

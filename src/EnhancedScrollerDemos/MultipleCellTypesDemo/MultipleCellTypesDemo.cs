@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using SimpleJSON;
-using Debuger;
 using EnhancedUI;
 using EnhancedUI.EnhancedScroller;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
@@ -93,7 +92,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
         /// </summary>
         public void OnEnable()
 		{
-			Debuger.Debuger.Log("Inside celltypedemos onenable!");
+			Debuger.Log("Inside celltypedemos onenable!");
 			scroller.RefreshActiveCellViews ();
 			if(_need_reload_all_data)
 			{
@@ -106,7 +105,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 				}
 				else
 				{
-		            Debuger.Debuger.Log("currentDisplayEnum is " + currentDisplayEnum);
+		            Debuger.Log("currentDisplayEnum is " + currentDisplayEnum);
 					
 				}
 				
@@ -576,7 +575,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
         /// </summary>
         public void removeSelectedProductDatas()
         {
-            Debuger.Debuger.Log("删除产品信息！！！");
+            Debuger.Log("删除产品信息！！！");
             if (currentDisplayEnum == FavoriteUIDisplayEnum.ByProduct
 				&& SelectedCellManager.selected_product_data_list != null)
             {
