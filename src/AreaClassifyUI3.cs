@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Galbevel.UI;
 using Galbevel.Manager;
 using LitJson;
-using Opencoding.Console;
 using Galbevel.Common;
 using Galbevel.Data;
 using PelteVio;

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.UI;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using System.Collections.Generic;
-using EnhancedScrollerDemos.MyDemo;
 using UnityEngine.EventSystems;
 
 public class CellProductSearch : CellView, IPointerClickHandler

@@ -338,7 +338,7 @@ public class ModelManager5 : MonoBehaviour
 	
 	private void startModelInfoLoading(ModelInfo5 _info)
 	{
-		if(_info.para.type == ProductPara.ParaType.Prefab)
+		if(_info.para.type == ProductPara.ParaType.Furniture)
 		{
 			StartCoroutine(_info.downloadBundleDirectFromInternet());
 		}

@@ -78,9 +78,9 @@ public class ProductInfoUpdater:MonoBehaviour
 		}
 		if (currentUpdateInterface == UpdateInterfaceEnum.ProductListDetails)
 		{
-			if (Details.instance != null)
+			if (ProductDetails.instance != null)
 			{
-				Details.instance.updateProductInfo(para);
+				ProductDetails.instance.Init(para);
 			}
 		}
 		yield return new WaitForEndOfFrame();

@@ -1,5 +1,4 @@
 using System;
-using SRJsonHelper;
 using UnityEngine;
 
 
@@ -28,9 +27,7 @@ using System.Web;
 using UnityEngine.EventSystems;
 
 using DG.Tweening;
-using NordetixTools;
 
-using LeTai.TrueShadow;
 
 public class ProductSearchControl : MonoBehaviour ,IBeginDragHandler, IEndDragHandler, IEnhancedScrollerDelegate {
 

@@ -1,6 +1,5 @@
 using System;
 
-using SRJsonHelper;
 using UnityEngine;
 
 
@@ -15,7 +14,6 @@ using UnityEngine.UI;
 
 using UnityEngine.Networking;
 
-using Ralvezo;
 using Object = UnityEngine.Object;
 using System.Web;
 

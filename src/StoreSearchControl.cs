@@ -1,5 +1,4 @@
 using System;
-using SRJsonHelper;
 using UnityEngine;
 
 
@@ -25,9 +24,7 @@ using UnityEngine.Events;
 using Object = UnityEngine.Object;
 using System.Web;
 using DG.Tweening;
-using NordetixTools;
 using UnityEngine.EventSystems;
-using LeTai.TrueShadow;
 
 public class StoreSearchControl : MonoBehaviour  ,IBeginDragHandler, IEndDragHandler, IEnhancedScrollerDelegate{
 

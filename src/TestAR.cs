@@ -3,9 +3,7 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 
 using UnityEngine.UI;
-using Vectrosity;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
-using Framework.Visual;
 
 public class TestAR : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 
 using UnityEngine.UI;
 using System;
-using Vectrosity;
 using BestHTTP;
 using LitJson;
 using lanravan;

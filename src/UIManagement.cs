@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PelteVio.Tween;
 using UnityEngine.UI;
 using PelteVio;
 using DG.Tweening;

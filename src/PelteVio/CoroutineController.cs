@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelteVio.Core;
 
 namespace PelteVio
 {

@@ -141,14 +141,15 @@ static class Program
         return matches[0].gameObject;
     }
 
-    static T First<T>(GameObject go) where T : class
+    // As Unity's event system: the first object from this one up that has handlers, and every handler on it.
+    static T[] First<T>(GameObject go) where T : class
     {
         for (Transform t = go.transform; t != null; t = t.parent)
         {
-            T handler = t.GetComponents<T>().FirstOrDefault(h => !(h is Behaviour b) || b.isActiveAndEnabled);
-            if (handler != null) return handler;
+            T[] handlers = t.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
+            if (handlers.Length > 0) return handlers;
         }
-        return null;
+        return new T[0];
     }
 
     static PointerEventData Pointer(GameObject go)
@@ -161,12 +162,12 @@ static class Program
     {
         if (!go.activeInHierarchy) throw new PlayerException(go.name + " is not active");
         PointerEventData e = Pointer(go);
-        First<IPointerDownHandler>(go)?.OnPointerDown(e);
+        foreach (var h in First<IPointerDownHandler>(go)) h.OnPointerDown(e);
         Frame();
-        First<IPointerUpHandler>(go)?.OnPointerUp(e);
-        IPointerClickHandler click = First<IPointerClickHandler>(go);
-        if (click == null) throw new PlayerException(go.name + " takes no tap");
-        click.OnPointerClick(e);
+        foreach (var h in First<IPointerUpHandler>(go)) h.OnPointerUp(e);
+        IPointerClickHandler[] click = First<IPointerClickHandler>(go);
+        if (click.Length == 0) throw new PlayerException(go.name + " takes no tap");
+        foreach (var h in click) h.OnPointerClick(e);
     }
 
     static void Type(GameObject go, string text)
@@ -186,19 +187,19 @@ static class Program
         PointerEventData e = Pointer(go);
         e.pointerDrag = go;
         e.dragging = true;
-        First<IPointerDownHandler>(go)?.OnPointerDown(e);
-        First<IBeginDragHandler>(go)?.OnBeginDrag(e);
+        foreach (var h in First<IPointerDownHandler>(go)) h.OnPointerDown(e);
+        foreach (var h in First<IBeginDragHandler>(go)) h.OnBeginDrag(e);
         const int steps = 10;
         for (int i = 0; i < steps; i++)
         {
             e.delta = new Vector2(dx / steps, dy / steps);
             e.position += e.delta;
-            First<IDragHandler>(go)?.OnDrag(e);
+            foreach (var h in First<IDragHandler>(go)) h.OnDrag(e);
             Frame();
         }
         e.dragging = false;
-        First<IEndDragHandler>(go)?.OnEndDrag(e);
-        First<IPointerUpHandler>(go)?.OnPointerUp(e);
+        foreach (var h in First<IEndDragHandler>(go)) h.OnEndDrag(e);
+        foreach (var h in First<IPointerUpHandler>(go)) h.OnPointerUp(e);
     }
 
     static void Show(GameObject root)

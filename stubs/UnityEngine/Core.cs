@@ -260,6 +260,12 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_IsDone = true }; }
     }
 
+    // Immediate-mode drawing: there is no renderer, so nothing is drawn.
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+    }
+
     public static class GUI
     {
         public static bool Button(Rect position, string text) { return false; }
@@ -283,7 +289,5 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className) { }
     }
 
-    public class AndroidJavaRunnable
-    {
-    }
+    public delegate void AndroidJavaRunnable();
 }

@@ -147,9 +147,11 @@ namespace UnityEngine
         public bool Contains(string n) { return m_Names.Contains(n); }
         public Object LoadAsset(string n) { return LoadAsset(n, typeof(GameObject)); }
         public T LoadAsset<T>(string n) where T : Object { return (T)LoadAsset(n, typeof(T)); }
+        public AssetBundleRequest LoadAssetAsync(string n, Type type) { return new AssetBundleRequest { asset = LoadAsset(n, type), m_IsDone = true }; }
         public Object LoadAsset(string n, Type type)
         {
             if (!Contains(n)) return null;
+            if (type == typeof(TextAsset)) return new TextAsset { name = n };
             if (m_Holder == null) { m_Holder = new GameObject("AssetBundle " + name); m_Holder.SetActive(false); }
             Transform existing = m_Holder.transform.Find(n);
             if (existing != null) return existing.gameObject;
@@ -166,6 +168,16 @@ namespace UnityEngine
             if (m_Holder != null) Destroy(m_Holder);
             m_Holder = null;
         }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get { return ""; } }
     }
 
     public static class Caching

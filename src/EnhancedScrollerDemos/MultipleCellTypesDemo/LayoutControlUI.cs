@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 using EnhancedUI.EnhancedScroller;
-using EnhancedScrollerDemos.DynamicCellSizeDemo;
-using HotUpdateSystem;
 using DG.Tweening;
 using LitJson;
 using PelteVio;

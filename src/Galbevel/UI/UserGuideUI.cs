@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Galbevel.Data;
-using Galbevel.Http;
 using PelteVio;
 
 namespace Galbevel.UI
