@@ -20,6 +20,7 @@ static class Program
     static int Main(string[] args)
     {
         Console.OutputEncoding = new UTF8Encoding(false);
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         var commands = new BlockingCollection<string>();
         new Thread(() =>
@@ -129,14 +130,18 @@ static class Program
     }
 
     // A hierarchy path from a root, or the end of one ("Search_UI/search_btn", "search_btn"); active objects win.
+    // "PATH#N" takes the Nth of several matches, in hierarchy order.
     static GameObject Find(string path)
     {
         if (string.IsNullOrEmpty(path)) throw new PlayerException("no path given");
+        int nth = 0, hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
         var all = EngineLoop.Roots().SelectMany(r => All(r.transform)).ToList();
         var matches = all.Where(t => PathOf(t) == path).ToList();
         if (matches.Count == 0) matches = all.Where(t => PathOf(t).EndsWith("/" + path) || t.name == path).ToList();
         if (matches.Count > 1 && matches.Any(t => t.gameObject.activeInHierarchy)) matches = matches.Where(t => t.gameObject.activeInHierarchy).ToList();
         if (matches.Count == 0) throw new PlayerException("no object " + path);
+        if (nth > 0) return nth <= matches.Count ? matches[nth - 1].gameObject : throw new PlayerException("no " + path + "#" + nth);
         if (matches.Count > 1) throw new PlayerException("ambiguous " + path + ": " + string.Join(", ", matches.Select(PathOf)));
         return matches[0].gameObject;
     }

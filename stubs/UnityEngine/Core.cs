@@ -136,12 +136,17 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>(), s_Held = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
         static readonly List<Touch> s_Touches = new List<Touch>();
 
-        /// <summary>Presses and releases a key in the next frame, as the player's "key" command does.</summary>
-        public static void PressKey(KeyCode key) { s_Down.Add(key); s_Held.Add(key); s_Up.Add(key); }
+        /// <summary>Holds a key down for the next frame and releases it in the one after, as the player's "key" command does.</summary>
+        public static void PressKey(KeyCode key) { s_Down.Add(key); s_Held.Add(key); }
         /// <summary>Sets the touches the next frame sees.</summary>
         public static void SetTouches(IEnumerable<Touch> touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
 
-        internal static void EndFrame() { s_Down.Clear(); s_Held.Clear(); s_Up.Clear(); s_Touches.Clear(); }
+        internal static void EndFrame()
+        {
+            s_Up.Clear();
+            s_Up.UnionWith(s_Held);
+            s_Down.Clear(); s_Held.Clear(); s_Touches.Clear();
+        }
 
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }

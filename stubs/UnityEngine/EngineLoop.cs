@@ -87,10 +87,10 @@ namespace UnityEngine
 
         static void Call(MonoBehaviour mb, string name, object arg)
         {
-            MethodInfo m = arg == null ? Find(mb.GetType(), name, false) : Find(mb.GetType(), name, true);
+            MethodInfo m = (arg == null ? null : Find(mb.GetType(), name, true)) ?? Find(mb.GetType(), name, false);
             if (m == null) return;
             object result = null;
-            Guard(() => result = m.Invoke(mb, arg == null ? null : new[] { arg }));
+            Guard(() => result = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null));
             if (result is IEnumerator routine && mb.isActiveAndEnabled) StartCoroutine(mb, routine, name);
         }
 
@@ -104,21 +104,23 @@ namespace UnityEngine
                 go.m_WasActive = now;
                 foreach (Component c in go.m_Components.ToArray())
                 {
-                    if (now) Activate(c); else Deactivate(c);
+                    if (now) Activate(c, true); else Deactivate(c);
                     if (go.activeInHierarchy != now) break;
                 }
             }
             foreach (Transform child in go.transform.m_Children.ToArray()) UpdateActive(child.gameObject);
         }
 
-        internal static void Activate(Component c)
+        // A component whose Awake waited for its object to become active (built by the scene, or cloned)
+        // gets placeholders for its unwired fields; one added to an active object at run time does not.
+        internal static void Activate(Component c, bool scene)
         {
             var mb = c as MonoBehaviour;
             if (mb == null || mb.m_Destroyed) return;
             if (!mb.m_Awoken)
             {
                 mb.m_Awoken = true;
-                Placeholders.Fill(mb);
+                if (scene) Placeholders.Fill(mb);
                 s_Behaviours.Add(mb);
                 Call(mb, "Awake", null);
             }
@@ -139,7 +141,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(MonoBehaviour mb)
         {
-            if (mb.m_Enabled) Activate(mb);
+            if (mb.m_Enabled) Activate(mb, true);
             else if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable", null); }
         }
 

@@ -134,7 +134,7 @@ namespace UnityEngine
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            if (activeInHierarchy) EngineLoop.Activate(c);
+            if (activeInHierarchy) EngineLoop.Activate(c, false);
             return c;
         }
 

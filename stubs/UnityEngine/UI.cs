@@ -19,7 +19,8 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public virtual string text { get; set; } = "";
+        string m_Text = "";
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
         public bool supportRichText { get; set; } = true;

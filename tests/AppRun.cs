@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+// Runs the app as the start script does: the back-end replacement on a free loopback port, then the
+// player with HTTP_PROXY pointing at it, fed the given commands. The phone's data folder is kept
+// between runs of one AppRun, so a second launch sees what the first one stored.
+public sealed class AppRun : IDisposable
+{
+    static readonly string Root = FindRoot();
+    public readonly string DataDir = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
+    Process server;
+    readonly int port = FreePort();
+
+    static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int p = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return p;
+    }
+
+    static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "stubs", "Player"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+
+    static string Dll(string project) { return Path.Combine(Root, "stubs", project, "bin", "Debug", "net10.0", project + ".dll"); }
+
+    /// <summary>Starts the server, announcing the given app version (null: the data's own).</summary>
+    public AppRun StartServer(string version = null)
+    {
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (string a in new[] { Dll("Server"), "--urls", "http://127.0.0.1:" + port }) info.ArgumentList.Add(a);
+        if (version != null) { info.ArgumentList.Add("--version"); info.ArgumentList.Add(version); }
+        server = Process.Start(info);
+        server.OutputDataReceived += (s, e) => { lock (ServerOutput) ServerOutput.AppendLine(e.Data); };
+        server.BeginOutputReadLine();
+        server.BeginErrorReadLine();
+        for (int i = 0; i < 100; i++)
+        {
+            try { using (new TcpClient("127.0.0.1", port)) return this; }
+            catch (SocketException) { Thread.Sleep(100); }
+        }
+        throw new Exception("server did not start");
+    }
+
+    public readonly StringBuilder ServerOutput = new StringBuilder();
+
+    /// <summary>Runs the player on these commands (one a line) and returns what it printed.</summary>
+    public string Play(string commands) { return PlayAsync(commands).Result; }
+
+    /// <summary>Starts the player; the server may be started while it runs.</summary>
+    public System.Threading.Tasks.Task<string> PlayAsync(string commands)
+    {
+        string file = Path.Combine(DataDir, "commands.txt");
+        Directory.CreateDirectory(DataDir);
+        File.WriteAllText(file, commands.Replace("\r", "") + "\nquit\n");
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8 };
+        info.ArgumentList.Add(Dll("Player"));
+        info.ArgumentList.Add(file);
+        info.Environment["UNITY_PERSISTENT_DATA"] = DataDir;
+        // Until the server runs, the proxy's port is closed: the network is down.
+        info.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + port;
+        Process p = Process.Start(info);
+        return System.Threading.Tasks.Task.Run(() =>
+        {
+            var err = p.StandardError.ReadToEndAsync();
+            string output = p.StandardOutput.ReadToEnd();
+            if (!p.WaitForExit(120000)) p.Kill();
+            p.Dispose();
+            return output + err.Result;
+        });
+    }
+
+    public void Dispose()
+    {
+        if (server != null && !server.HasExited) server.Kill();
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+}
