@@ -93,6 +93,17 @@ static class Program
                         Hook("EasyTouch", "Raise", g[1], Find(g[2]), dx, dy);
                         break;
                     }
+                case "hover":
+                    {
+                        string[] hv = line.Substring(6).Trim().Split(' ');
+                        GameObject go = Find(string.Join(" ", hv.Take(hv.Length - 1)));
+                        PointerEventData e = Pointer(go);
+                        if (hv[hv.Length - 1] == "on") foreach (var h in First<IPointerEnterHandler>(go)) h.OnPointerEnter(e);
+                        else foreach (var h in First<IPointerExitHandler>(go)) h.OnPointerExit(e);
+                        break;
+                    }
+                case "pause": EngineLoop.Broadcast("OnApplicationPause", true); break;
+                case "resume": EngineLoop.Broadcast("OnApplicationPause", false); break;
                 case "camera": Hook("Vuforia.CameraDevice", "SetImageFile", Path.GetFullPath(line.Substring(7).Trim())); break;
                 case "target":
                     {
