@@ -52,7 +52,6 @@ public class AreaClassifyUI3 : MonoBehaviour {
         instance = this; // 单例赋值
         OnBtnClick();
         mLoadingState = LoadingState.Loading;
-        StartCoroutine(loadDataThread());
     }
 
     public void init(bool s) {

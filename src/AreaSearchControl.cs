@@ -22,6 +22,7 @@ public class AreaSearchControl : MonoBehaviour, IBeginDragHandler, IEndDragHandl
     private List<Data> _data;
     public EnhancedScroller scroller;
     public EnhancedScrollerCellView cellPrefab;
+    public EnhancedScrollerCellView pictureCellViewPrefab;
     public RectTransform _content;
     public int step_num = 3;
     public int cellSize;
@@ -243,7 +244,7 @@ public class AreaSearchControl : MonoBehaviour, IBeginDragHandler, IEndDragHandl
 
     public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
     {
-        CellProductSearch cellView = scroller.GetCellView(cellPrefab) as CellProductSearch;
+        CellView cellView = scroller.GetCellView(_data[dataIndex] is PictureData ? pictureCellViewPrefab : cellPrefab) as CellView;
         cellView.gameObject.SetActive(true);
         cellView.SetData(_data[dataIndex]);
 

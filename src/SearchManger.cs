@@ -95,7 +95,7 @@ public class SearchManger : MonoBehaviour {
 			{
 			currentStatus=status.product;
 			DisplayStatus("product");
-			StoreSearchControl.instance.Reset();
+			if(StoreSearchControl.instance!=null){StoreSearchControl.instance.Reset();}
 			if(MainUI.instance.wrong_code_image.activeSelf){MainUI.instance.wrong_code_image.SetActive(false);}
 			input_Field.text=String.Empty;
 			storeSearchUi.gameObject.SetActive (false);

@@ -74,6 +74,7 @@ public class StoreDestailControl : MonoBehaviour,IBeginDragHandler, IEndDragHand
     {
         MainUI.instance.wrong_code_image.SetActive(false);
         this.currentDownloadState = DownloadState.NotStart;
+        isInit = false;
     }
 
 
