@@ -322,6 +322,7 @@ public class ModelControl5 : MonoBehaviour
                 isLeftPressed = false;
                 //选中物体后，恢复左右按钮
 
+                startListenSwipe(false);
                 EasyTouch.On_SwipeStart2Fingers += EasyTouch_On_SwipeStart2Fingers;
                 EasyTouch.On_Swipe2Fingers += EasyTouch_On_Swipe2Fingers;
                 EasyTouch.On_SwipeEnd2Fingers += EasyTouch_On_SwipeEnd2Fingers;

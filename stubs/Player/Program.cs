@@ -238,6 +238,15 @@ static class Program
             else if (c is RawImage raw && raw.texture != null) sb.Append(" texture=").Append(raw.texture.name).Append('(').Append(raw.texture.width).Append('x').Append(raw.texture.height).Append(')');
             else if (c is Toggle toggle) sb.Append(toggle.isOn ? " [on]" : " [off]");
             else if (c is Button button && !button.interactable) sb.Append(" [disabled]");
+            else if (c is Renderer renderer && renderer.material.mainTexture != null) sb.Append(" texture=(").Append(renderer.material.mainTexture.width).Append('x').Append(renderer.material.mainTexture.height).Append(')');
+            else if (c is HighlightableObject light && light.constantly) sb.Append(" [highlighted]");
+        }
+        // A 3D object's local position, rotation and scale where not the default.
+        if (!(t is RectTransform))
+        {
+            if (t.localPosition != Vector3.zero) sb.Append(" pos=").Append(t.localPosition);
+            if (t.localEulerAngles != Vector3.zero) sb.Append(" rot=").Append(t.localEulerAngles);
+            if (t.localScale != Vector3.one) sb.Append(" scale=").Append(t.localScale);
         }
         sb.Append('\n');
         foreach (Transform c in t) Show(c, depth + 1, sb);

@@ -120,6 +120,7 @@ app.MapGet("/master/clickproduct", (HttpRequest r) =>
     if ((Find(products, "productCode", code) ?? Find(pictures, "pictureCode", code)) == null) return Results.NotFound();
     int n;
     lock (gate) n = clicks[code] = clicks.GetValueOrDefault(code) + 1;
+    Console.WriteLine($"[click] {code} {n}");
     return Json(new JsonObject { ["code"] = "0", ["message"] = n.ToString() });
 });
 app.MapGet("/master/addfavorite", (HttpRequest r) =>
