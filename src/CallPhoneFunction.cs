@@ -20,6 +20,8 @@ public class CallPhoneFunction : MonoBehaviour
             return null;
         }else
         {
+            btn.gameObject.SetActive(true);
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() =>
             {
                 MakeSurePhoneCall(_phone,btn);
@@ -47,6 +49,7 @@ public class CallPhoneFunction : MonoBehaviour
         //为calltext赋值 ，查看状态
         calltext.text = getPhone(_phone,btn);
         MainUI.instance.MakeSureCallUI.SetActive(true);
+        callSureBtn.onClick.RemoveAllListeners();
         callSureBtn.onClick.AddListener(CallPhone);
         CallCancelBtn.onClick.AddListener(()=> 
         {
@@ -64,8 +67,10 @@ public class CallPhoneFunction : MonoBehaviour
     {
         if (_mobilephone != null && _mobilephone.Length >= 3)
         {
+            btn.gameObject.SetActive(true);
             if(isListen)
             {
+                btn.onClick.RemoveAllListeners();
                 btn.onClick.AddListener(() =>
                 {
                     MakeSureMoblieCall(_mobilephone,btn);
@@ -84,6 +89,7 @@ public class CallPhoneFunction : MonoBehaviour
     {
         calltext.text = getMobilePhone(_mobilephone ,btn, false);
         MainUI.instance.MakeSureCallUI.SetActive(true);
+        callSureBtn.onClick.RemoveAllListeners();
         callSureBtn.onClick.AddListener(CallMobilePhone);
         CallCancelBtn.onClick.AddListener(()=> 
         {

@@ -78,15 +78,15 @@ public class HotBannerView : CellView, IEventSystemHandler, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if ((_hotbannerdata._data is ProductData))
+        if ((_hotbannerdata._data is ProductData) || (_hotbannerdata._data is PictureData))
         {
-            UIManager.Instance.SetInterfaceForward(MainUI.instance.Product_Detail_UI, false);
             if (ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productScan] == null)
             {
                 Debuger.Log("ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productScan] not exist!");
             }
             if(_hotbannerdata._data is ProductData)
             {
+                UIManager.Instance.SetInterfaceForward(MainUI.instance.Product_Detail_UI, false);
                 ProductDetails.productDetailsDict[ProductDetails.ProductDetailsType.productScan].Init((_hotbannerdata._data as ProductData).para);
                 Debuger.Log("跳转到家具详情");
             }
