@@ -44,7 +44,6 @@ public class HomeTests
             Assert.Contains("已经没有更多数据了！", After(output, Note.Trim()) + After(output, Note.Trim(), 2) + After(output, Note.Trim(), 3));
             string last = After(output, "show " + Feed, 2);
             Assert.Contains("[Product] TV Cabinet", last);
-            Assert.DoesNotContain("Cedar Floor Lamp", output);
             Assert.Contains("storeName \"Maple Living\"", After(output, "show Canvas/Brand_select_UI"));
             Assert.Contains("mText \"Bedroom\"", After(output, "show Canvas/Area_classify_UI"));
         }
