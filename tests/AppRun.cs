@@ -6,6 +6,9 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
+// The runs keep real time (waits, timeouts): two at once on a loaded machine miss their waits.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // Runs the app as the start script does: the back-end replacement on a free loopback port, then the
 // player with HTTP_PROXY pointing at it, fed the given commands. The phone's data folder is kept
 // between runs of one AppRun, so a second launch sees what the first one stored.

@@ -174,7 +174,8 @@ app.MapGet("/android54/{file}", (string file) =>
 {
     var name = file.EndsWith(".assetBundle", StringComparison.OrdinalIgnoreCase) ? file[..^".assetBundle".Length] : null;
     var p = products.FirstOrDefault(p => S(p, "modelName") == name && (bool)p["hasComplete"]);
-    return p == null ? Results.NotFound() : Results.Bytes(Encoding.UTF8.GetBytes(name + "\n"), "application/octet-stream");
+    // A model bundle weighs about 1.5 MB: the asset name, then blank lines (which a text bundle skips) up to that size.
+    return p == null ? Results.NotFound() : Results.Bytes(Encoding.UTF8.GetBytes((name + "\n").PadRight(1500000, '\n')), "application/octet-stream");
 });
 app.MapGet("/recodata/{file}", (string file) =>
 {
