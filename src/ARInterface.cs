@@ -1,5 +1,7 @@
 using UnityEngine;
 using System;
+using System.IO;
+using System.Linq;
 using UnityEngine.UI;
 using EnhancedScrollerDemos.MultipleCellTypesDemo;
 
@@ -232,6 +234,9 @@ public class ARInterface : MonoBehaviour
     //---------------------------------------------------------------------------------
     private void ScreenshotSaved()
     {
+        //分享用的照片：相册中最新保存的截图
+        FileInfo[] photos = new DirectoryInfo(Path.Combine(Application.persistentDataPath, "Galbevel")).GetFiles("RalvoVik*");
+        PhotoPath = photos.OrderBy(f => f.LastWriteTimeUtc).Last().FullName;
     }
 
     //---------------------------------------------------------------------------------

@@ -3,12 +3,12 @@ using Xunit;
 // J16 measure and J17 view in AR: the horizontal canvas, the keypad, the image target and the placed models.
 public class ARTests
 {
-    const string Home = "tap Welcome_UI/m_EnterButton\ntap m_pFirstConfirmButton\ntap m_pSecondeConfirmButton\nwait 2\ntap mask_ok_btn\n";
+    const string Home = "tap Welcome_UI/m_EnterButton\ntap m_pFirstConfirmButton\ntap m_pSecondeConfirmButton\nwait 3\ntap mask_ok_btn\n";
     const string Measure = "tap Canvas/MainUI/goto_measureUI_btn\nwait 0.5\n";
     const string Sofa = "sofa_oak01(Clone)(Clone)";
 
     // What the player printed for one command, up to the next command.
-    static string Part(string output, string command, int nth = 1)
+    internal static string Part(string output, string command, int nth = 1)
     {
         int at = -1;
         for (int i = 0; i < nth; i++) at = output.IndexOf("> " + command + "\n", at + 1);
@@ -87,7 +87,7 @@ public class ARTests
     {
         using (var app = new AppRun().StartServer())
         {
-            string output = app.Play(Home + "tap Container/[Product] Oak Sofa\nwait 0.5\ntap Search_Product_detail_UI/seeBtn\nwait 1\n" +
+            string output = app.Play(Home + "tap Container/[Product] Oak Sofa\nwait 0.5\ntap Search_Product_detail_UI/seeBtn\nwait 2\n" +
                 "show HorizontalCanvas/left_funiture_icons\nshow ImageTarget\ntarget ImageTarget found\n" +
                 "tap left_funiture_icons/Icon0\ntap left_funiture_icons/Icon0\n" +
                 $"gesture tap {Sofa}#1\ngesture tap {Sofa}#2\ngesture drag {Sofa}#2 200 0\ngesture swipe2 {Sofa}#2 300 0\n" +
@@ -125,11 +125,11 @@ public class ARTests
     {
         using (var app = new AppRun().StartServer())
         {
-            string output = app.Play(Home + "tap Container/[Picture] Sunrise Canvas\nwait 0.5\ntap Search_Picture_detail_UI/seeBtn\nwait 1\n" +
+            string output = app.Play(Home + "tap Container/[Picture] Sunrise Canvas\nwait 0.5\ntap Search_Picture_detail_UI/seeBtn\nwait 2\n" +
                 "target ImageTarget found\ntap left_funiture_icons/Icon0\nshow ARModels\ntap HorizontalCanvas/back_btn\nwait 0.5\n" +
-                "tap Search_Picture_detail_UI/seeBtn\nwait 1\ntap HorizontalCanvas/back_btn\nwait 0.5\ntap Search_Picture_detail_UI/DetailBackbtn\nwait 0.7\n" +
+                "tap Search_Picture_detail_UI/seeBtn\nwait 2\ntap HorizontalCanvas/back_btn\nwait 0.5\ntap Search_Picture_detail_UI/DetailBackbtn\nwait 0.7\n" +
                 "drag Canvas/MainUI/Main_menu_UI/MainMenuScrollerView 0 1500\ntap Container/[Picture] Ink Bamboo\nwait 0.5\n" +
-                "tap Search_Picture_detail_UI/seeBtn\nwait 1\ntap left_funiture_icons/Icon0\nshow ARModels#1\n");
+                "tap Search_Picture_detail_UI/seeBtn\nwait 2\ntap left_funiture_icons/Icon0\nshow ARModels#1\n");
             Assert.Contains("wallFrame(Clone)(Clone)\n      frame_go texture=(16x16) scale=(660.0, 460.0, 1.0)\n      mural_go texture=(16x16) scale=(600.0, 400.0, 1.0)",
                 Part(output, "show ARModels"));
             string plain = Part(output, "show ARModels#1");
@@ -154,7 +154,7 @@ public class ARTests
                 "tap Search_Product_detail_UI/DetailBackbtn\nwait 0.7\ndrag Canvas/MainUI/Main_menu_UI/MainMenuScrollerView 0 3000\n" +
                 "tap Container/[Product] Glass Side Table\nwait 0.5\ntap Search_Product_detail_UI/addFavorityBtn\ntap Search_Product_detail_UI/DetailBackbtn\nwait 0.7\n" +
                 "tap Canvas/MainUI/goto_forderUI_btn\nwait 1\ntap Container/[Product] Oak Sofa/seSelectBtn\ntap Container/[Product] Glass Side Table/seSelectBtn\n" +
-                "tap Canvas/SelectedCellManager/comboBox/view_ar_btn\nwait 1.5\nshow HorizontalCanvas/left_funiture_icons\n" +
+                "tap Canvas/SelectedCellManager/comboBox/view_ar_btn\nwait 2\nshow HorizontalCanvas/left_funiture_icons\n" +
                 "target ImageTarget found\ntap left_funiture_icons/Icon0\ntap left_funiture_icons/Icon1\nshow ARModels\n");
             string icons = Part(output, "show HorizontalCanvas/left_funiture_icons");
             Assert.Contains("Icon0 sprite=image(16x16)", icons);
