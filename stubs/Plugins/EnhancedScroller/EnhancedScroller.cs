@@ -165,14 +165,22 @@ namespace EnhancedUI.EnhancedScroller
         }
 
         // Cells were inserted or removed (changedData holds the items concerned): every view is rebuilt
-        // with its new data at the current position, then callback runs.
+        // with its new data at the current position, then callback runs at the end of the frame, after
+        // the caller has finished with changedData (the favourites clear their selection after the call).
         public void refreshActiveCellViewsAfterChangeData(Action callback, IList changedData)
         {
             Init();
             foreach (EnhancedScrollerCellView v in m_Active.ToArray()) Recycle(v);
             Measure();
             Move(m_Position);
-            if (callback != null) callback();
+            if (callback != null && isActiveAndEnabled) StartCoroutine(AfterRefresh(callback));
+            else if (callback != null) callback();
+        }
+
+        IEnumerator AfterRefresh(Action callback)
+        {
+            yield return new WaitForEndOfFrame();
+            callback();
         }
 
         public void RefreshActiveCellViews()
