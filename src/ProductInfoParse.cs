@@ -712,6 +712,7 @@ public class ProductInfoParse : MonoBehaviour {
 		parseState = ParseStateEnum.Parsing;
 		String parse_url = ProductInfoParse.getProductInfoFromid(_code, "deviceidtest");
 		MainUI.instance.setNoteNews(true, "正在处理中......");
+		StartCoroutine(getProductInfoAndDisplayWithProductDetailsUI(parse_url));
 	}
 
 }
