@@ -5,7 +5,6 @@ using Xunit;
 using static SearchTests;
 
 // J10: the favourites folder, kept in the phone's store and refreshed from the server.
-[Collection("search")]
 public class FavoritesTests
 {
     const string Folder = "tap goto_forderUI_btn\nwait 1\n";

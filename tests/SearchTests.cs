@@ -1,12 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// The app runs of these tests take the machine to themselves, after the other tests: run beside them, the waits fall short.
-[CollectionDefinition("search", DisableParallelization = true)]
-public class SearchCollection { }
-
 // J3 product search, J4 store search and store detail, J5 brand list, J6 categories and area search.
-[Collection("search")]
 public class SearchTests
 {
     internal const string Start = "tap Welcome_UI/m_EnterButton\ntap m_pFirstConfirmButton\ntap m_pSecondeConfirmButton\nwait 2\n";
