@@ -40,7 +40,6 @@ namespace UnityEngine
             dst.m_WasActive = false;
             dst.m_ActiveSelf = src.m_ActiveSelf;
             dst.tag = src.tag;
-            dst.layer = src.layer;
             map[src] = dst;
             map[src.transform] = dst.transform;
             foreach (Component c in src.m_Components.Skip(1))

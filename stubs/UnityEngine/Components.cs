@@ -6,8 +6,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         // The enabled camera tagged MainCamera.
         public static Camera main
@@ -41,12 +39,8 @@ namespace UnityEngine
         }
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
-
     public sealed class Light : Behaviour
     {
-        public LightType type = LightType.Point;
-        public float intensity = 1f;
         public Color color = Color.white;
     }
 
@@ -74,7 +68,6 @@ namespace UnityEngine
         bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Material material { get { return m_Material; } set { m_Material = value; } }
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -86,7 +79,6 @@ namespace UnityEngine
         public bool Play() { m_Playing = name; return true; }
         public bool Play(string animation) { m_Playing = animation; return true; }
         public void Stop() { m_Playing = null; }
-        public bool IsPlaying(string animation) { return m_Playing == animation; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -96,13 +88,9 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-        public Camera worldCamera { get; set; }
     }
 }

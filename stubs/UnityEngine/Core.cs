@@ -27,19 +27,14 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -73,16 +68,9 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "tmp"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string version { get { return "1.0"; } }
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static void OpenURL(string url) { Device("OpenURL " + url); }
         public static void Quit()
@@ -120,45 +108,21 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
-
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>(), s_Held = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
-        static readonly List<Touch> s_Touches = new List<Touch>();
 
         /// <summary>Holds a key down for the next frame and releases it in the one after, as the player's "key" command does.</summary>
         public static void PressKey(KeyCode key) { s_Down.Add(key); s_Held.Add(key); }
-        /// <summary>Sets the touches the next frame sees.</summary>
-        public static void SetTouches(IEnumerable<Touch> touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
-
         internal static void EndFrame()
         {
             s_Up.Clear();
             s_Up.UnionWith(s_Held);
-            s_Down.Clear(); s_Held.Clear(); s_Touches.Clear();
+            s_Down.Clear(); s_Held.Clear();
         }
 
-        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return s_Touches.Count; } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static Touch[] touches { get { return s_Touches.ToArray(); } }
-        public static bool multiTouchEnabled { get; set; }
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
@@ -174,13 +138,6 @@ namespace UnityEngine
             get { return s_Orientation; }
             set { if (s_Orientation != value) Application.Device("Screen orientation " + value); s_Orientation = value; }
         }
-        public static float dpi { get { return 480f; } }
-        public static int sleepTimeout { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static bool fullScreen { get; set; }
     }
 
     public static class SystemInfo
@@ -195,9 +152,6 @@ namespace UnityEngine
                 return File.ReadAllText(file).Trim();
             }
         }
-        public static string deviceModel { get { return "StandIn Phone"; } }
-        public static string deviceName { get { return "StandIn"; } }
-        public static string operatingSystem { get { return "Android OS 9 / API-28"; } }
     }
 
     // Key/value store kept as a file of "key<TAB>kind<TAB>value" lines in the persistent data folder.
@@ -228,15 +182,11 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { int v; return int.TryParse(GetString(key, null), out v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {

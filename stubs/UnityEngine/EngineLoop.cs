@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal class Invocation { public string method; public float at; public float repeat; }
+        internal class Invocation { public string method; public float at; }
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -258,7 +258,7 @@ namespace UnityEngine
                 foreach (Invocation inv in mb.m_Invokes.ToArray())
                 {
                     if (inv.at > Time.time || !mb.gameObject.activeInHierarchy) continue;
-                    if (inv.repeat > 0) inv.at += inv.repeat; else mb.m_Invokes.Remove(inv);
+                    mb.m_Invokes.Remove(inv);
                     CallByName(mb, inv.method, null);
                 }
             }
@@ -329,6 +329,5 @@ namespace UnityEngine
         internal bool m_IsDone;
         public bool isDone { get { return m_IsDone; } }
         public float progress { get { return m_IsDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; }
     }
 }

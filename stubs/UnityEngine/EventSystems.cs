@@ -34,12 +34,10 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
         public bool used { get; private set; }
         public void Use() { used = true; }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
@@ -47,7 +45,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public int clickCount { get; set; }
         public bool dragging { get; set; }
-        public InputButton button { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> m_Calls = new List<Delegate>();
         public void RemoveAllListeners() { m_Calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
         internal void Each<T>(Action<T> call) where T : Delegate
         {
             foreach (Delegate d in m_Calls.ToArray())

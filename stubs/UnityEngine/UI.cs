@@ -9,10 +9,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
-        public virtual void SetNativeSize() { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -21,25 +17,18 @@ namespace UnityEngine.UI
     {
         string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type { get; set; }
-        public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
     public struct ColorBlock
@@ -87,7 +76,6 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool m_IsOn = true;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
         public ToggleGroup group { get; set; }
 
         public bool isOn
@@ -114,7 +102,6 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
@@ -122,8 +109,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public int characterLimit { get; set; }
-        public ContentType contentType { get; set; }
-        public bool readOnly { get; set; }
         public Graphic placeholder { get; set; }
         public Text textComponent { get; set; }
         public bool isFocused { get; private set; }
@@ -169,16 +154,12 @@ namespace UnityEngine.UI
     // Dragging moves the content within the viewport; the normalized position is 0..1 of the room the content has.
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
         public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public bool inertia = true;
-        public MovementType movementType = MovementType.Elastic;
-        public float scrollSensitivity = 1f;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Vector2 velocity { get; set; }
 
@@ -215,26 +196,17 @@ namespace UnityEngine.UI
             Vector2 p = content.anchoredPosition;
             if (horizontal) p.x += eventData.delta.x;
             if (vertical) p.y += eventData.delta.y;
-            if (movementType != MovementType.Unrestricted)
-            {
-                p.x = Mathf.Clamp(p.x, -Room.x, 0);
-                p.y = Mathf.Clamp(p.y, 0, Room.y);
-            }
+            p.x = Mathf.Clamp(p.x, -Room.x, 0);
+            p.y = Mathf.Clamp(p.y, 0, Room.y);
             Move(p);
         }
         public virtual void OnEndDrag(PointerEventData eventData) { }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class LayoutElement : UIBehaviour
     {
-        public bool ignoreLayout { get; set; }
-        public float minWidth { get; set; } = -1;
-        public float minHeight { get; set; } = -1;
         public float preferredWidth { get; set; } = -1;
         public float preferredHeight { get; set; } = -1;
-        public float flexibleWidth { get; set; } = -1;
-        public float flexibleHeight { get; set; } = -1;
     }
 
     [Serializable]
@@ -247,21 +219,13 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }

@@ -99,12 +99,9 @@ namespace UnityEngine
                 return m_Texture;
             }
         }
-        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
         public AssetBundle assetBundle { get { return m_Done && m_Error == null ? AssetBundle.FromText(url, text) : null; } }
         public void Dispose() { }
 
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 
         // Reads the bundle from the download cache, or downloads it into the cache.
         public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -143,7 +140,6 @@ namespace UnityEngine
             return new AssetBundle { m_Names = names, name = url };
         }
 
-        public string[] GetAllAssetNames() { return (string[])m_Names.Clone(); }
         public bool Contains(string n) { return m_Names.Contains(n); }
         public Object LoadAsset(string n) { return LoadAsset(n, typeof(GameObject)); }
         public T LoadAsset<T>(string n) where T : Object { return (T)LoadAsset(n, typeof(T)); }
@@ -159,7 +155,7 @@ namespace UnityEngine
             model.transform.SetParent(m_Holder.transform, false);
             model.AddComponent<BoxCollider>();
             var light = new GameObject("Directional light");
-            light.AddComponent<Light>().type = LightType.Directional;
+            light.AddComponent<Light>();
             light.transform.SetParent(model.transform, false);
             return model;
         }
@@ -199,7 +195,6 @@ namespace UnityEngine
             if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
             return true;
         }
-        public static bool IsVersionCached(string url, int version) { return File.Exists(FileFor(url, version)); }
         public static bool ready { get { return true; } }
     }
 }

@@ -104,8 +104,6 @@ namespace EnhancedUI.EnhancedScroller
         Rect ViewRect { get { return ((RectTransform)(m_ScrollRect.viewport != null ? m_ScrollRect.viewport : transform)).rect; } }
         float ViewLength { get { return Vertical ? ViewRect.height : ViewRect.width; } }
         public float ScrollSize { get { Init(); return Mathf.Max(0, m_Length - ViewLength); } }
-        public float ScrollPosition { get { return m_Position; } set { Init(); Move(value); } }
-        public float NormalizedScrollPosition { get { float s = ScrollSize; return s > 0 ? Mathf.Clamp01(m_Position / s) : 0; } }
         public int StartDataIndex { get { int first, last; Visible(out first, out last); return first; } }
         public int EndDataIndex { get { int first, last; Visible(out first, out last); return last; } }
 
