@@ -7,16 +7,6 @@ public class ARTests
     const string Measure = "tap Canvas/MainUI/goto_measureUI_btn\nwait 0.5\n";
     const string Sofa = "sofa_oak01(Clone)(Clone)";
 
-    // What the player printed for one command, up to the next command.
-    internal static string Part(string output, string command, int nth = 1)
-    {
-        int at = -1;
-        for (int i = 0; i < nth; i++) at = output.IndexOf("> " + command + "\n", at + 1);
-        Assert.True(at >= 0, "no command " + command);
-        int end = output.IndexOf("\n> ", at + 2);
-        return end < 0 ? output.Substring(at) : output.Substring(at, end + 1 - at);
-    }
-
     static string Keys(string field, string digits)
     {
         string s = "tap size_box_object/" + field + "\n";
@@ -35,21 +25,21 @@ public class ARTests
                 "target zaltevio_card found\nshow ARObjectRoot#1\ntap HorizontalCanvas/measure_btn\nshow HorizontalCanvas\nshow ARModels\n" +
                 "key Escape\nwait 0.5\nshow Canvas/MainUI/goto_measureUI_btn\n");
             Assert.Contains("Load dataset: zaltevio directly", output);
-            Assert.Contains("zaltevio_card", Part(output, "show ARObjectRoot"));
-            string typed = Part(output, "show HorizontalCanvas/size_box_object");
+            Assert.Contains("zaltevio_card", AppRun.Part(output, "show ARObjectRoot"));
+            string typed = AppRun.Part(output, "show HorizontalCanvas/size_box_object");
             Assert.Contains("input_length_text \"120\"", typed);
             Assert.Contains("input_wight_text \"80\"", typed);
             Assert.Contains("input_height_text \"75\"", typed);
             Assert.DoesNotContain("NumKeyboard", typed);
             Assert.Contains("zaltevio_card\n    ARModels\n      virtual_grand_parent\n        virtual_parent_object\n          virtual_model_object pos=(0.0, 375.0, 0.0) scale=(800.0, 750.0, 1200.0)",
-                Part(output, "show ARObjectRoot#1"));
-            string measured = Part(output, "show HorizontalCanvas");
+                AppRun.Part(output, "show ARObjectRoot#1"));
+            string measured = AppRun.Part(output, "show HorizontalCanvas");
             Assert.Contains("size_text \"长1200×宽800 (mm)\"", measured);
             Assert.DoesNotContain("size_box_object", measured);
             Assert.DoesNotContain("left_funiture_icons", measured);
-            Assert.Contains("virtual_size_object scale=(0.8, 1.0, 1.2)", Part(output, "show ARModels"));
-            Assert.DoesNotContain("virtual_model_object", Part(output, "show ARModels"));
-            Assert.Contains("goto_measureUI_btn", Part(output, "show Canvas/MainUI/goto_measureUI_btn"));
+            Assert.Contains("virtual_size_object scale=(0.8, 1.0, 1.2)", AppRun.Part(output, "show ARModels"));
+            Assert.DoesNotContain("virtual_model_object", AppRun.Part(output, "show ARModels"));
+            Assert.Contains("goto_measureUI_btn", AppRun.Part(output, "show Canvas/MainUI/goto_measureUI_btn"));
         }
     }
 
@@ -66,19 +56,19 @@ public class ARTests
                 Keys("input_length_Btn", "9") + "tap NumKeyboard/KeyDel\nshow size_box_object/input_length_Btn\n" +
                 "tap set_size_confirm_btn\nshow size_box_object\n" +
                 "tap size_box_object/exit_btn\nshow HorizontalCanvas\ntap HorizontalCanvas/set_size_btn\nshow HorizontalCanvas/size_box_object\n");
-            string refused = Part(output, "show HorizontalCanvas");
+            string refused = AppRun.Part(output, "show HorizontalCanvas");
             Assert.Contains("Wrong_code_newsText \"请输入1-999的数字\"", refused);
             Assert.Contains("input_length_text\n", refused);
             Assert.Contains("input_wight_text \"5\"", refused);
             Assert.Contains("input_height_text\n", refused);
             Assert.DoesNotContain("DisplayVirturalFurniture", output);
-            Assert.DoesNotContain("Wrong_code_newsText", Part(output, "show HorizontalCanvas/Wrong_code_news"));
-            Assert.Contains("input_length_text\n", Part(output, "show size_box_object/input_length_Btn"));
-            Assert.DoesNotContain("input_wight_text \"5\"", Part(output, "show size_box_object"));
-            string exited = Part(output, "show HorizontalCanvas", 2);
+            Assert.DoesNotContain("Wrong_code_newsText", AppRun.Part(output, "show HorizontalCanvas/Wrong_code_news"));
+            Assert.Contains("input_length_text\n", AppRun.Part(output, "show size_box_object/input_length_Btn"));
+            Assert.DoesNotContain("input_wight_text \"5\"", AppRun.Part(output, "show size_box_object"));
+            string exited = AppRun.Part(output, "show HorizontalCanvas", 2);
             Assert.DoesNotContain("size_box_object", exited);
             Assert.DoesNotContain("NumKeyboard", exited);
-            Assert.Contains("exit_btn", Part(output, "show HorizontalCanvas/size_box_object"));
+            Assert.Contains("exit_btn", AppRun.Part(output, "show HorizontalCanvas/size_box_object"));
         }
     }
 
@@ -96,24 +86,24 @@ public class ARTests
                 $"tap HorizontalCanvas/measure_btn\ngesture DragStart {Sofa}#2\nhover recycle_btn_ui on\ngesture DragEnd {Sofa}#2\nhover recycle_btn_ui off\n" +
                 "show ImageTarget/ARModels\ntarget ImageTarget lost\nshow ImageTarget\ntap HorizontalCanvas/back_btn\nwait 0.5\nshow Canvas/Search_Product_detail_UI/product_Name\n");
             lock (app.ServerOutput) Assert.Contains("[click] P000000001 1", app.ServerOutput.ToString());
-            Assert.Contains("Icon0 sprite=image(16x16)", Part(output, "show HorizontalCanvas/left_funiture_icons"));
-            Assert.DoesNotContain("Icon1", Part(output, "show HorizontalCanvas/left_funiture_icons"));
-            Assert.DoesNotContain("ARModels", Part(output, "show ImageTarget"));
+            Assert.Contains("Icon0 sprite=image(16x16)", AppRun.Part(output, "show HorizontalCanvas/left_funiture_icons"));
+            Assert.DoesNotContain("Icon1", AppRun.Part(output, "show HorizontalCanvas/left_funiture_icons"));
+            Assert.DoesNotContain("ARModels", AppRun.Part(output, "show ImageTarget"));
             // Moved on the floor by the drag, turned by 300 px of 1920 = 56.25° however often a model was selected.
-            string placed = Part(output, "show ARModels");
+            string placed = AppRun.Part(output, "show ARModels");
             Assert.Contains($"rot=(0.0, 303.8, 0.0)\n    {Sofa} [highlighted]", placed);
             Assert.Contains(" pos=(0.5, 0.0, 0.0) ", placed);
             Assert.Contains($"\n    {Sofa}\n", placed);
-            Assert.Contains("controlRotateUi", Part(output, "show HorizontalCanvas/ModelControl"));
-            string reset = Part(output, "show ARModels#1");
+            Assert.Contains("controlRotateUi", AppRun.Part(output, "show HorizontalCanvas/ModelControl"));
+            string reset = AppRun.Part(output, "show ARModels#1");
             Assert.DoesNotContain("pos=", reset);
             Assert.Contains("measure_plane(Clone)(Clone) scale=(0.9, 1.0, 2.1)", reset);
             Assert.Contains("size_text \"长2100×宽900 (mm)\"", output);
             Assert.Contains("[device] Play sound ModelControl", output);
-            string left = Part(output, "show ImageTarget/ARModels");
+            string left = AppRun.Part(output, "show ImageTarget/ARModels");
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(left, System.Text.RegularExpressions.Regex.Escape(Sofa)));
-            Assert.DoesNotContain("ARModels", Part(output, "show ImageTarget", 2));
-            Assert.Contains("[device] Camera stopped", Part(output, "tap HorizontalCanvas/back_btn"));
+            Assert.DoesNotContain("ARModels", AppRun.Part(output, "show ImageTarget", 2));
+            Assert.Contains("[device] Camera stopped", AppRun.Part(output, "tap HorizontalCanvas/back_btn"));
             Assert.Contains("product_Name \"Oak Sofa\"", output);
         }
     }
@@ -131,8 +121,8 @@ public class ARTests
                 "drag Canvas/MainUI/Main_menu_UI/MainMenuScrollerView 0 1500\ntap Container/[Picture] Ink Bamboo\nwait 0.5\n" +
                 "tap Search_Picture_detail_UI/seeBtn\nwait 2\ntap left_funiture_icons/Icon0\nshow ARModels#1\n");
             Assert.Contains("wallFrame(Clone)(Clone)\n      frame_go texture=(16x16) scale=(660.0, 460.0, 1.0)\n      mural_go texture=(16x16) scale=(600.0, 400.0, 1.0)",
-                Part(output, "show ARModels"));
-            string plain = Part(output, "show ARModels#1");
+                AppRun.Part(output, "show ARModels"));
+            string plain = AppRun.Part(output, "show ARModels#1");
             Assert.Contains("wallFrame(Clone)(Clone)\n      mural_go texture=(16x16) scale=(900.0, 600.0, 1.0)", plain);
             Assert.DoesNotContain("frame_go", plain);
             Assert.DoesNotContain("W000000001", plain);
@@ -156,10 +146,10 @@ public class ARTests
                 "tap Canvas/MainUI/goto_forderUI_btn\nwait 1\ntap Container/[Product] Oak Sofa/seSelectBtn\ntap Container/[Product] Glass Side Table/seSelectBtn\n" +
                 "tap Canvas/SelectedCellManager/comboBox/view_ar_btn\nwait 2\nshow HorizontalCanvas/left_funiture_icons\n" +
                 "target ImageTarget found\ntap left_funiture_icons/Icon0\ntap left_funiture_icons/Icon1\nshow ARModels\n");
-            string icons = Part(output, "show HorizontalCanvas/left_funiture_icons");
+            string icons = AppRun.Part(output, "show HorizontalCanvas/left_funiture_icons");
             Assert.Contains("Icon0 sprite=image(16x16)", icons);
             Assert.Contains("Icon1 sprite=image(16x16)", icons);
-            string placed = Part(output, "show ARModels");
+            string placed = AppRun.Part(output, "show ARModels");
             Assert.Contains(Sofa, placed);
             Assert.Contains("product_idP000000004", placed);
             Assert.Contains("virtual_model_object(Clone)(Clone)", placed);

@@ -83,6 +83,22 @@ public sealed class AppRun : IDisposable
         });
     }
 
+    /// <summary>What the nth run of this command printed, up to the next command.</summary>
+    public static string Part(string output, string command, int nth = 1)
+    {
+        int at = -1;
+        for (int i = 0; i < nth; i++)
+        {
+            at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
+            Xunit.Assert.True(at >= 0, "no " + nth + ". \"" + command + "\" in:\n" + output);
+        }
+        string rest = output.Substring(at + command.Length + 3);
+        int end = ("\n" + rest).IndexOf("\n> ", StringComparison.Ordinal);
+        return end < 0 ? rest : rest.Substring(0, end);
+    }
+
+    public static int Count(string text, string what) { return (text.Length - text.Replace(what, "").Length) / what.Length; }
+
     public void Dispose()
     {
         if (server != null && !server.HasExited) server.Kill();

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 // J2 home feed and banner, J7/J8 product and picture detail, J9 suit detail, J20 calling a store.
@@ -8,19 +7,6 @@ public class HomeTests
     const string Home = "tap Welcome_UI/m_EnterButton\ntap m_pFirstConfirmButton\ntap m_pSecondeConfirmButton\nwait 3\ntap mask_ok_btn\n";
     const string Feed = "Canvas/MainUI/Main_menu_UI/MainMenuScrollerView";
     const string Note = "show Canvas/MainUI/Wrong_code_news\n";
-
-    // What the nth run of the command printed, up to the next command.
-    static string After(string output, string command, int nth = 1)
-    {
-        int at = -1;
-        for (int i = 0; i < nth; i++) at = output.IndexOf("> " + command + "\n", at + 1);
-        Assert.True(at >= 0, "no command " + command);
-        string rest = output.Substring(at + command.Length + 3);
-        int end = ("\n" + rest).IndexOf("\n> ");
-        return end < 0 ? rest : rest.Substring(0, end);
-    }
-
-    static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
 
     [Fact]
     public void FeedPagesOnDragUntilNoMoreDataAndTheMiddleButtonsOpenBrandsAndCategories()
@@ -33,7 +19,7 @@ public class HomeTests
                 "show " + Feed + "\n" + "drag " + Feed + " 0 -9000\nwait 1\n" +
                 "tap MiddleBtnBg(Clone)/goto_brandSelsectUI_btn\nwait 1\nshow Canvas/Brand_select_UI\ntap Brand_select_UI/back_Btn\n" +
                 "tap MiddleBtnBg(Clone)/goto_areaclassifyUI_btn\nwait 1\nshow Canvas/Area_classify_UI\n");
-            string first = After(output, "show " + Feed);
+            string first = AppRun.Part(output, "show " + Feed);
             Assert.Contains("[HotBannerView] sprite=image", first);
             Assert.Contains("[Product] Oak Sofa", first);
             Assert.Contains("favouriteNum \"12\"", first);
@@ -41,11 +27,11 @@ public class HomeTests
             Assert.Contains("forniture_suit_name \"Nordic Living Set\"", first);
             Assert.DoesNotContain("TV Cabinet", first);
             Assert.Contains("gethotproductlist?from=12&to=19", output);
-            Assert.Contains("已经没有更多数据了！", After(output, Note.Trim()) + After(output, Note.Trim(), 2) + After(output, Note.Trim(), 3));
-            string last = After(output, "show " + Feed, 2);
+            Assert.Contains("已经没有更多数据了！", AppRun.Part(output, Note.Trim()) + AppRun.Part(output, Note.Trim(), 2) + AppRun.Part(output, Note.Trim(), 3));
+            string last = AppRun.Part(output, "show " + Feed, 2);
             Assert.Contains("[Product] TV Cabinet", last);
-            Assert.Contains("storeName \"Maple Living\"", After(output, "show Canvas/Brand_select_UI"));
-            Assert.Contains("mText \"Bedroom\"", After(output, "show Canvas/Area_classify_UI"));
+            Assert.Contains("storeName \"Maple Living\"", AppRun.Part(output, "show Canvas/Brand_select_UI"));
+            Assert.Contains("mText \"Bedroom\"", AppRun.Part(output, "show Canvas/Area_classify_UI"));
         }
     }
 
@@ -62,12 +48,12 @@ public class HomeTests
             string products = "", pictures = "";
             for (int i = 1; i <= 4; i++)
             {
-                string product = After(output, "show Canvas/Product_Detail_UI", i), picture = After(output, "show Canvas/Picture_Detail_UI", i);
+                string product = AppRun.Part(output, "show Canvas/Product_Detail_UI", i), picture = AppRun.Part(output, "show Canvas/Picture_Detail_UI", i);
                 Assert.True(product.Contains("product_Name") != picture.Contains("product_Name"), product + picture);
                 products += product;
                 pictures += picture;
             }
-            Assert.Equal(3, Count(products, "product_Name"));
+            Assert.Equal(3, AppRun.Count(products, "product_Name"));
             Assert.Contains("product_Name \"Oak Sofa\"", products);
             Assert.Contains("store_phone_text \"021-61234567\"", products);
             Assert.Contains("icon_Image sprite=image", products);
@@ -75,7 +61,7 @@ public class HomeTests
             Assert.Contains("product_Size \"宽600×高400 (mm)\"", pictures);
             Assert.Contains("style_text \"Modern\"", pictures);
             // the coloured point marks the banner shown, and has moved on by one
-            int before = Point(After(output, "show ScrHotBannerBg(Clone)/pointGroup")), after = Point(After(output, "show ScrHotBannerBg(Clone)/pointGroup", 2));
+            int before = Point(AppRun.Part(output, "show ScrHotBannerBg(Clone)/pointGroup")), after = Point(AppRun.Part(output, "show ScrHotBannerBg(Clone)/pointGroup", 2));
             Assert.Equal((before + 1) % 4, after);
         }
     }
@@ -96,17 +82,17 @@ public class HomeTests
                 "tap Search_Product_detail_UI/addFavorityBtn\n" + Note + "show Search_Product_detail_UI/likeNum\nshow [Product] Oak Sofa/favouriteNum\nwait 1.2\n" +
                 "tap Search_Product_detail_UI/addFavorityBtn\n" + Note + "show Search_Product_detail_UI/likeNum\n" +
                 "tap Search_Product_detail_UI/DetailBackbtn\nshow Search_Product_detail_UI/productmask\n");
-            string detail = After(output, "show Canvas/Search_Product_detail_UI");
+            string detail = AppRun.Part(output, "show Canvas/Search_Product_detail_UI");
             foreach (string s in new[] { "productmask", "product_Name \"Oak Sofa\"", "Seller \"Northwind Home\"", "storeAddres \"18 Lake Road, Shanghai\"",
                 "product_Type \"NW-S01\"", "product_Material \"Oak, linen\"", "product_Size \"长2100×宽900×高850 (mm)\"", "store_phone_text \"021-61234567\"",
                 "store_mobile_text \"138-1234-5678\"", "likeNum \"12\"", "icon_Image sprite=image" })
                 Assert.Contains(s, detail);
-            Assert.Contains("已收藏成功！", After(output, Note.Trim()));
-            Assert.Contains("likeNum \"13\"", After(output, "show Search_Product_detail_UI/likeNum"));
-            Assert.Contains("favouriteNum \"13\"", After(output, "show [Product] Oak Sofa/favouriteNum"));
-            Assert.Contains("亲，之前已经收藏过了！", After(output, Note.Trim(), 2));
-            Assert.Contains("likeNum \"13\"", After(output, "show Search_Product_detail_UI/likeNum", 2));
-            Assert.DoesNotContain("productmask", After(output, "show Search_Product_detail_UI/productmask"));
+            Assert.Contains("已收藏成功！", AppRun.Part(output, Note.Trim()));
+            Assert.Contains("likeNum \"13\"", AppRun.Part(output, "show Search_Product_detail_UI/likeNum"));
+            Assert.Contains("favouriteNum \"13\"", AppRun.Part(output, "show [Product] Oak Sofa/favouriteNum"));
+            Assert.Contains("亲，之前已经收藏过了！", AppRun.Part(output, Note.Trim(), 2));
+            Assert.Contains("likeNum \"13\"", AppRun.Part(output, "show Search_Product_detail_UI/likeNum", 2));
+            Assert.DoesNotContain("productmask", AppRun.Part(output, "show Search_Product_detail_UI/productmask"));
 
             // next launch: the server counted it, the phone remembers it
             string again = app.Play("wait 2\nshow [Product] Oak Sofa/favouriteNum\ntap [Product] Oak Sofa\ntap Search_Product_detail_UI/addFavorityBtn\n" + Note);
@@ -124,17 +110,17 @@ public class HomeTests
             string output = app.Play(Home + "wait 0.5\ntap [Picture] Sunrise Canvas\nwait 0.5\nshow Canvas/Search_Picture_detail_UI\n" +
                 "tap Search_Picture_detail_UI/addFavorityBtn\n" + Note + "show Search_Picture_detail_UI/likeNum\nshow [Picture] Sunrise Canvas/FavouriteNum\nwait 1.2\n" +
                 "tap Search_Picture_detail_UI/addFavorityBtn\n" + Note + "tap Search_Picture_detail_UI/DetailBackbtn\nshow Search_Picture_detail_UI/picturemask\n");
-            string detail = After(output, "show Canvas/Search_Picture_detail_UI");
+            string detail = AppRun.Part(output, "show Canvas/Search_Picture_detail_UI");
             foreach (string s in new[] { "picturemask", "product_Name \"Sunrise Canvas\"", "Seller \"Harbor Art Studio\"", "product_Type \"Modern\"",
                 "product_Material \"Canvas\"", "product_Size \"宽600×高400 (mm)\"", "store_phone_text \"075-533334444\"", "likeNum \"11\"", "icon_Image sprite=image" })
                 Assert.Contains(s, detail);
             Assert.Contains("store_mobile_text\n", detail);
             Assert.DoesNotContain("store_mobile_btn", detail);
-            Assert.Contains("已收藏成功！", After(output, Note.Trim()));
-            Assert.Contains("likeNum \"12\"", After(output, "show Search_Picture_detail_UI/likeNum"));
-            Assert.Contains("FavouriteNum \"12\"", After(output, "show [Picture] Sunrise Canvas/FavouriteNum"));
-            Assert.Contains("亲，之前已经收藏过了！", After(output, Note.Trim(), 2));
-            Assert.DoesNotContain("picturemask", After(output, "show Search_Picture_detail_UI/picturemask"));
+            Assert.Contains("已收藏成功！", AppRun.Part(output, Note.Trim()));
+            Assert.Contains("likeNum \"12\"", AppRun.Part(output, "show Search_Picture_detail_UI/likeNum"));
+            Assert.Contains("FavouriteNum \"12\"", AppRun.Part(output, "show [Picture] Sunrise Canvas/FavouriteNum"));
+            Assert.Contains("亲，之前已经收藏过了！", AppRun.Part(output, Note.Trim(), 2));
+            Assert.DoesNotContain("picturemask", AppRun.Part(output, "show Search_Picture_detail_UI/picturemask"));
         }
     }
 
@@ -145,12 +131,12 @@ public class HomeTests
         using (var app = new AppRun().StartServer())
         {
             string output = app.Play(Home + "wait 0.5\ntap CellFurnitureSuit(Clone)\nshow Canvas/Welvora_Detail_UI\ntap Welvora_Detail_UI/back_Btn\nshow Canvas/Welvora_Detail_UI\nshow " + Feed + "\n");
-            string detail = After(output, "show Canvas/Welvora_Detail_UI");
+            string detail = AppRun.Part(output, "show Canvas/Welvora_Detail_UI");
             foreach (string s in new[] { "suitName \"Nordic Living Set\"", "suitDescribe \"Oak sofa, armchair, coffee table and TV cabinet.\"", "suitBrandname \"Northwind Home\"",
                 "suitAddress \"18 Lake Road, Shanghai\"", "suitPhone \"02161234567\"", "suitMobile \"13812345678\"", "suitIcon sprite=image" })
                 Assert.Contains(s, detail);
-            Assert.DoesNotContain("suitName", After(output, "show Canvas/Welvora_Detail_UI", 2));
-            Assert.Contains("[Product] Oak Sofa", After(output, "show " + Feed));
+            Assert.DoesNotContain("suitName", AppRun.Part(output, "show Canvas/Welvora_Detail_UI", 2));
+            Assert.Contains("[Product] Oak Sofa", AppRun.Part(output, "show " + Feed));
         }
     }
 
@@ -163,12 +149,12 @@ public class HomeTests
             string output = app.Play(Home + "tap [Product] Oak Sofa/store_phone_btn\nshow Canvas/MakeSureCallUI\ntap MakeSureCallUI/callSureBtn\nshow Canvas/MakeSureCallUI\n" +
                 "tap [Product] Oak Sofa/store_phone_btn\ntap MakeSureCallUI/CallCancelBtn\nshow Canvas/MakeSureCallUI\n" +
                 "tap [Product] Oak Sofa/store_mobile_btn\ntap MakeSureCallUI/callSureBtn\n");
-            Assert.Contains("calltext \"021-61234567\"", After(output, "show Canvas/MakeSureCallUI"));
-            Assert.DoesNotContain("calltext", After(output, "show Canvas/MakeSureCallUI", 2));
-            Assert.DoesNotContain("calltext", After(output, "show Canvas/MakeSureCallUI", 3));
-            Assert.Equal(1, Count(output, "[device] OpenURL tel://021-61234567"));
-            Assert.Equal(1, Count(output, "[device] OpenURL tel://138-1234-5678"));
-            Assert.Equal(2, Count(output, "[device] OpenURL"));
+            Assert.Contains("calltext \"021-61234567\"", AppRun.Part(output, "show Canvas/MakeSureCallUI"));
+            Assert.DoesNotContain("calltext", AppRun.Part(output, "show Canvas/MakeSureCallUI", 2));
+            Assert.DoesNotContain("calltext", AppRun.Part(output, "show Canvas/MakeSureCallUI", 3));
+            Assert.Equal(1, AppRun.Count(output, "[device] OpenURL tel://021-61234567"));
+            Assert.Equal(1, AppRun.Count(output, "[device] OpenURL tel://138-1234-5678"));
+            Assert.Equal(2, AppRun.Count(output, "[device] OpenURL"));
         }
     }
 
@@ -184,12 +170,12 @@ public class HomeTests
                 "tap Search_Product_detail_UI/store_phone_btn\ntap MakeSureCallUI/callSureBtn\ntap Search_Product_detail_UI/productmask\n" +
                 drag + drag + drag + "show [Product] Cedar Nightstand\n" + "drag " + Feed + " 0 -1200\nwait 1\nshow [Product] King Bed\n" +
                 "tap [Product] King Bed/store_phone_btn\ntap MakeSureCallUI/callSureBtn\n");
-            Assert.Equal(2, Count(output, "[device] OpenURL tel://010-88886666"));
-            Assert.Equal(2, Count(output, "[device] OpenURL"));
-            string cedar = After(output, "show [Product] Cedar Nightstand");
+            Assert.Equal(2, AppRun.Count(output, "[device] OpenURL tel://010-88886666"));
+            Assert.Equal(2, AppRun.Count(output, "[device] OpenURL"));
+            string cedar = AppRun.Part(output, "show [Product] Cedar Nightstand");
             Assert.DoesNotContain("store_phone_btn", cedar);
             Assert.Contains("store_mobile_text \"136-5555-6666\"", cedar);
-            Assert.Contains("store_phone_btn", After(output, "show [Product] King Bed"));
+            Assert.Contains("store_phone_btn", AppRun.Part(output, "show [Product] King Bed"));
         }
     }
 }

@@ -19,7 +19,7 @@ public class PagesTests
         {
             string output = app.Play(Start + "tap Canvas/MainUI/goto_feedbackUI_btn\n" + Send("很好用", "a@b.com") + "wait 0.5\nshow Canvas/Feedback_UI\n");
             Assert.Contains("[feedback] #1 type=email contact=a@b.com", app.ServerOutput.ToString());
-            string shown = Output.Block(output, "show Canvas/Feedback_UI");
+            string shown = AppRun.Part(output, "show Canvas/Feedback_UI");
             Assert.Contains("sendSuccess_Image_Text \"发送成功\"", shown);
             Assert.Contains("info_Text_Field input=\"\"", shown);
         }
@@ -37,9 +37,9 @@ public class PagesTests
                 Send("很好用", "") + "wait 0.2\nshow " + Feedback + "noteNews\nwait 1\n" +
                 Send("很好用", "12345678901") + "wait 0.2\nshow " + Feedback + "noteNews\nwait 1\n" +
                 Send("很好用", "13812345678") + "wait 0.5\n" + Send("很好用", "13812345678") + "wait 0.5\nshow " + Feedback + "noteNews\n");
-            Assert.Contains("\"您输入的内容为空\"", Output.Block(output, "show " + Feedback + "noteNews", 1));
-            Assert.Contains("\"请输入您的联系方式\"", Output.Block(output, "show " + Feedback + "noteNews", 2));
-            Assert.Contains("\"联系方式格式不正确\"", Output.Block(output, "show " + Feedback + "noteNews", 3));
+            Assert.Contains("\"您输入的内容为空\"", AppRun.Part(output, "show " + Feedback + "noteNews", 1));
+            Assert.Contains("\"请输入您的联系方式\"", AppRun.Part(output, "show " + Feedback + "noteNews", 2));
+            Assert.Contains("\"联系方式格式不正确\"", AppRun.Part(output, "show " + Feedback + "noteNews", 3));
             Assert.True(Output.Hidden(output, Feedback + "noteNews", 4));
             string server = app.ServerOutput.ToString();
             Assert.Contains("[feedback] #1 type=mobile contact=13812345678", server);
@@ -55,11 +55,11 @@ public class PagesTests
         {
             string output = app.Play(Start + "tap MainUIbtn\ntap Canvas/MainUI/goto_feedbackUI_btn\n" + Send("很好用", "a@b.com") +
                 "wait 0.5\nshow Canvas/Feedback_UI\nwait 2\nshow " + Feedback + "sendSuccess_Image\ntap " + Feedback + "submitBtn\nwait 0.5\nshow " + Feedback + "sendSuccess_Image\n");
-            string shown = Output.Block(output, "show Canvas/Feedback_UI");
+            string shown = AppRun.Part(output, "show Canvas/Feedback_UI");
             Assert.Contains("sendSuccess_Image_Text \"发送失败\"", shown);
             Assert.Contains("info_Text_Field input=\"很好用\"", shown);
             Assert.True(Output.Hidden(output, Feedback + "sendSuccess_Image", 1));
-            Assert.Contains("\"发送失败\"", Output.Block(output, "show " + Feedback + "sendSuccess_Image", 2));
+            Assert.Contains("\"发送失败\"", AppRun.Part(output, "show " + Feedback + "sendSuccess_Image", 2));
         }
     }
 
@@ -69,7 +69,7 @@ public class PagesTests
         using (var app = new AppRun().StartServer("2.28"))
         {
             string output = app.Play(Start + "tap m_pCancelButton\ntap Canvas/MainUI/goto_AboutUsUI_btn\nshow Canvas/AboutUs_UI\ntap m_pUpdateButton\nwait 0.2\n");
-            string shown = Output.Block(output, "show Canvas/AboutUs_UI");
+            string shown = AppRun.Part(output, "show Canvas/AboutUs_UI");
             Assert.Contains("versionTxt \"2.25 正式版\"", shown);
             Assert.Contains("m_pUpdateInfoTxt \"检测到新版本 V2.28\"", shown);
             Assert.Contains("[device] OpenURL http://www.shopapp.example/download/app.apk", output);
@@ -82,7 +82,7 @@ public class PagesTests
     {
         using (var app = new AppRun().StartServer())
         {
-            string shown = Output.Block(app.Play(Start + "tap Canvas/MainUI/goto_AboutUsUI_btn\nshow Canvas/AboutUs_UI\n"), "show Canvas/AboutUs_UI");
+            string shown = AppRun.Part(app.Play(Start + "tap Canvas/MainUI/goto_AboutUsUI_btn\nshow Canvas/AboutUs_UI\n"), "show Canvas/AboutUs_UI");
             Assert.Contains("versionTxt \"2.25 正式版\"", shown);
             Assert.DoesNotContain("m_pUpdateInfoPanel", shown);
         }
@@ -100,13 +100,13 @@ public class PagesTests
                 "tap Canvas/MainUI/goto_searchUI_btn\ntype Canvas/Search_UI/input_Field o\ntap Canvas/Search_UI/search_Btn\nwait 1\n" +
                 "tap Canvas/Search_UI/ProductSearchUI/Container/[Product] Oak Sofa/product_icon_image_Btn\nwait 0.5\ntap Canvas/Search_Product_detail_UI/seeBtn\nwait 1.5\nkey Escape\nwait 0.3\n" +
                 open + "tap Canvas/CleanCache_UI/cleanBtn\nshow Canvas/CleanCache_UI\ntap Canvas/CleanCache_UI/goback_btn_after_clean/gobackbtn2\n" + open);
-            Assert.Contains(">0.00</color>M", Output.Block(output, "show Canvas/CleanCache_UI", 1));
-            string full = Output.Block(output, "show Canvas/CleanCache_UI", 2);
+            Assert.Contains(">0.00</color>M", AppRun.Part(output, "show Canvas/CleanCache_UI", 1));
+            string full = AppRun.Part(output, "show Canvas/CleanCache_UI", 2);
             Assert.Contains("text1 \"瞄再买工具版本已经缓存了<color=#FF886D>1.50</color>M\"", full);
-            string cleaned = Output.Block(output, "show Canvas/CleanCache_UI", 3);
+            string cleaned = AppRun.Part(output, "show Canvas/CleanCache_UI", 3);
             Assert.Contains("gobackbtn2", cleaned);
             Assert.DoesNotContain("cleanBtn", cleaned);
-            string reopened = Output.Block(output, "show Canvas/CleanCache_UI", 4);
+            string reopened = AppRun.Part(output, "show Canvas/CleanCache_UI", 4);
             Assert.Contains(">0.00</color>M", reopened);
             Assert.Contains("cleanBtn", reopened);
         }
@@ -119,7 +119,7 @@ public class PagesTests
         {
             string output = app.Play(Start + "key Escape\nwait 0.1\nshow Canvas/masksureEscapeUI\ntap Canvas/masksureEscapeUI/Cancel\nshow Canvas/masksureEscapeUI\n" +
                 "key Escape\nwait 0.1\ntap Canvas/masksureEscapeUI/SureEscape\nshow Canvas/MainUI\n");
-            Assert.Contains("SureEscape", Output.Block(output, "show Canvas/masksureEscapeUI", 1));
+            Assert.Contains("SureEscape", AppRun.Part(output, "show Canvas/masksureEscapeUI", 1));
             Assert.True(Output.Hidden(output, "Canvas/masksureEscapeUI", 2));
             Assert.Contains("[device] Quit", output);
             Assert.DoesNotContain("> show Canvas/MainUI", output);
@@ -149,7 +149,7 @@ public class PagesTests
             }
             Assert.True(Output.Hidden(output, "Canvas/AboutUs_UI"));
             Assert.True(Output.Hidden(output, "Canvas/masksureEscapeUI", 1));
-            Assert.Contains("SureEscape", Output.Block(output, "show Canvas/masksureEscapeUI", 2));
+            Assert.Contains("SureEscape", AppRun.Part(output, "show Canvas/masksureEscapeUI", 2));
         }
     }
 }
@@ -157,25 +157,10 @@ public class PagesTests
 // Reads the player's output by command.
 internal static class Output
 {
-    /// <summary>What the nth run of this command printed (up to the next command).</summary>
-    public static string Block(string output, string command, int n = 1)
-    {
-        int at = -1;
-        for (int i = 0; i < n; i++)
-        {
-            at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
-            Assert.True(at >= 0, "no " + n + ". \"" + command + "\" in:\n" + output);
-        }
-        at = output.IndexOf('\n', at) + 1;
-        int end = output.IndexOf("\n> ", at - 1, StringComparison.Ordinal);
-        if (end < 0) end = output.Length;
-        return end <= at ? "" : output.Substring(at, end - at);
-    }
-
     /// <summary>True when the nth show of this path printed nothing: the object is inactive or gone.</summary>
     public static bool Hidden(string output, string path, int n = 1)
     {
-        string shown = Block(output, "show " + path, n);
+        string shown = AppRun.Part(output, "show " + path, n);
         return shown.Trim().Length == 0 || shown.StartsWith("[player] no object");
     }
 }

@@ -38,11 +38,11 @@ public class ScanTests
             string output = app.Play(PagesTests.Start + Scan + Picture(app, "p1", Site + "product#P000000001") + "wait 1\nshow Canvas/Product_Detail_UI\n" +
                 Picture(app, "blank", null) + "tap Canvas/Product_Detail_UI/back_Btn\nwait 0.5\nshow Canvas/Scan_UI/go_back_btn\ntap Canvas/Scan_UI/go_back_btn\n" +
                 "show Canvas/Scan_UI\nshow Canvas/MainUI/Main_menu_UI/code_ok_Btn\n");
-            Assert.Contains("product_Name \"Oak Sofa\"", Output.Block(output, "show Canvas/Product_Detail_UI"));
+            Assert.Contains("product_Name \"Oak Sofa\"", AppRun.Part(output, "show Canvas/Product_Detail_UI"));
             Assert.False(Output.Hidden(output, "Canvas/Scan_UI/go_back_btn"));
             Assert.True(Output.Hidden(output, "Canvas/Scan_UI"));
             Assert.False(Output.Hidden(output, "Canvas/MainUI/Main_menu_UI/code_ok_Btn"));
-            Assert.Contains("[device] Camera stopped", Output.Block(output, "tap Canvas/Scan_UI/go_back_btn"));
+            Assert.Contains("[device] Camera stopped", AppRun.Part(output, "tap Canvas/Scan_UI/go_back_btn"));
         }
     }
 
@@ -62,11 +62,11 @@ public class ScanTests
                 "tap Canvas/Product_Detail_UI/back_Btn\nwait 0.5\n" +
                 Picture(app, "w1", Site + "picture#W000000001") + "wait 1\n" + blank + "show Canvas/Picture_Detail_UI/product_Name\n" +
                 "key Escape\nwait 0.1\nshow Canvas/Picture_Detail_UI\nkey Escape\nwait 0.1\nshow Canvas/Scan_UI\nshow Canvas/MainUI/Main_menu_UI/code_ok_Btn\n");
-            Assert.Contains("\"请扫描正确的二维码!\"", Output.Block(output, Note.Trim(), 1));
-            Assert.Contains("\"产品信息错误 ！\"", Output.Block(output, Note.Trim(), 2));
-            Assert.Contains("\"商品已经下架，请联系商家处理！\"", Output.Block(output, Note.Trim(), 3));
-            Assert.Contains("\"Walnut Coffee Table\"", Output.Block(output, "show Canvas/Product_Detail_UI/product_Name"));
-            Assert.Contains("\"Sunrise Canvas\"", Output.Block(output, "show Canvas/Picture_Detail_UI/product_Name"));
+            Assert.Contains("\"请扫描正确的二维码!\"", AppRun.Part(output, Note.Trim(), 1));
+            Assert.Contains("\"产品信息错误 ！\"", AppRun.Part(output, Note.Trim(), 2));
+            Assert.Contains("\"商品已经下架，请联系商家处理！\"", AppRun.Part(output, Note.Trim(), 3));
+            Assert.Contains("\"Walnut Coffee Table\"", AppRun.Part(output, "show Canvas/Product_Detail_UI/product_Name"));
+            Assert.Contains("\"Sunrise Canvas\"", AppRun.Part(output, "show Canvas/Picture_Detail_UI/product_Name"));
             Assert.True(Output.Hidden(output, "Canvas/Picture_Detail_UI"));
             Assert.True(Output.Hidden(output, "Canvas/Scan_UI"));
             Assert.False(Output.Hidden(output, "Canvas/MainUI/Main_menu_UI/code_ok_Btn"));
@@ -79,7 +79,7 @@ public class ScanTests
         using (var app = new AppRun())
         {
             string output = app.Play(PagesTests.Start + "tap MainUIbtn\n" + Scan + Picture(app, "p1", Site + "product#P000000001") + "wait 1\n" + Note);
-            Assert.Contains("\"请扫描正确的二维码或者检查网络\"", Output.Block(output, Note.Trim()));
+            Assert.Contains("\"请扫描正确的二维码或者检查网络\"", AppRun.Part(output, Note.Trim()));
         }
     }
 
@@ -91,7 +91,7 @@ public class ScanTests
             string output = app.Play(PagesTests.Start + "type Canvas/MainUI/Main_menu_UI/code_input P000000001\ntap Canvas/MainUI/Main_menu_UI/code_ok_Btn\nwait 1\n" +
                 Note + "show Canvas/Product_Detail_UI\n");
             Assert.True(Output.Hidden(output, "Canvas/MainUI/Wrong_code_news"));
-            Assert.Contains("product_Name \"Oak Sofa\"", Output.Block(output, "show Canvas/Product_Detail_UI"));
+            Assert.Contains("product_Name \"Oak Sofa\"", AppRun.Part(output, "show Canvas/Product_Detail_UI"));
         }
     }
 
@@ -106,10 +106,10 @@ public class ScanTests
                 "type " + code + " P0001\ntap Canvas/MainUI/Main_menu_UI/code_ok_Btn\n" + Note + "show " + code + "\nwait 1\n" +
                 "type " + code + " X000000000\ntap Canvas/MainUI/Main_menu_UI/code_ok_Btn\nwait 0.6\n" + Note + "wait 1\n" +
                 "type " + code + " P000000008\ntap Canvas/MainUI/Main_menu_UI/code_ok_Btn\nwait 0.6\n" + Note + "show Canvas/Product_Detail_UI\n");
-            Assert.Contains("\"请输入正确的识别码\"", Output.Block(output, Note.Trim(), 1));
-            Assert.Contains("input=\"\"", Output.Block(output, "show " + code));
-            Assert.Contains("\"产品信息错误 ！\"", Output.Block(output, Note.Trim(), 2));
-            Assert.Contains("\"商品已经下架，请联系商家处理！\"", Output.Block(output, Note.Trim(), 3));
+            Assert.Contains("\"请输入正确的识别码\"", AppRun.Part(output, Note.Trim(), 1));
+            Assert.Contains("input=\"\"", AppRun.Part(output, "show " + code));
+            Assert.Contains("\"产品信息错误 ！\"", AppRun.Part(output, Note.Trim(), 2));
+            Assert.Contains("\"商品已经下架，请联系商家处理！\"", AppRun.Part(output, Note.Trim(), 3));
             Assert.True(Output.Hidden(output, "Canvas/Product_Detail_UI"));
         }
     }

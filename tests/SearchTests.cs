@@ -18,17 +18,10 @@ public class SearchTests
     // What the player printed after the nth run of this command, up to the next command, without log lines.
     internal static string Part(string output, string command, int nth = 1)
     {
-        int at = -1;
-        for (int i = 0; i < nth; i++) at = output.IndexOf("> " + command + "\n", at + 1);
-        Assert.True(at >= 0, "no output for " + command);
-        at += command.Length + 3;
-        string rest = output.Substring(at);
-        int end = ("\n" + rest).IndexOf("\n> ");
-        string part = end < 0 ? rest : rest.Substring(0, end);
+        string part = AppRun.Part(output, command, nth);
         return string.Join("\n", part.Split('\n').Where(l => !l.StartsWith("[log]")));
     }
 
-    static int Count(string text, string part) { return (text.Length - text.Replace(part, "").Length) / part.Length; }
 
     [Fact]
     public void ProductSearchListsMatchesAndPagesOnDrag()
@@ -82,7 +75,7 @@ public class SearchTests
                 + "tap Canvas/Search_UI/StoreSearchUI/Container/CellStoreSearch(Clone)\nwait 1\nshow Canvas/Store_Detail_UI\n"
                 + DragTwice("Canvas/Store_Detail_UI") + "tap Canvas/Store_Detail_UI/back_Btn\nshow Canvas/Search_UI/StoreSearchUI\n");
             string stores = Part(output, "show Canvas/Search_UI/StoreSearchUI");
-            Assert.Equal(1, Count(stores, "CellStoreSearch(Clone)"));
+            Assert.Equal(1, AppRun.Count(stores, "CellStoreSearch(Clone)"));
             Assert.Contains("store_phone \"021-61234567\"", stores);
             Assert.Contains("storeBanner sprite=image(16x16)", stores);
             string detail = Part(output, "show Canvas/Store_Detail_UI");
@@ -108,7 +101,7 @@ public class SearchTests
             string output = app.Play(Start + Stores + Find("a") + "show Canvas/Search_UI/StoreSearchUI/Container\n"
                 + "tap Canvas/Search_UI/StoreSearchUI/Container/CellStoreSearch(Clone)#3\nwait 1\n" + detail + "tap goto_mainmenuUI_btn\n"
                 + Stores + Find("Cedar") + "tap CellStoreSearch(Clone)/store_icon_btn\nwait 1\n" + detail);
-            Assert.Equal(4, Count(Part(output, "show Canvas/Search_UI/StoreSearchUI/Container"), "storeName"));
+            Assert.Equal(4, AppRun.Count(Part(output, "show Canvas/Search_UI/StoreSearchUI/Container"), "storeName"));
             string harbor = Part(output, detail.Trim());
             Assert.Contains("storeName \"Harbor Art Studio\"", harbor);
             Assert.Contains("[Picture] Sunrise Canvas", harbor);
@@ -129,14 +122,14 @@ public class SearchTests
                 + "tap Canvas/Brand_select_UI/Container/CellStoreSearch(Clone)#2\nwait 1\nshow Canvas/Store_Detail_UI\n" + brands
                 + "tap Canvas/Store_Detail_UI/back_Btn\n" + brands + DragTwice("Canvas/Brand_select_UI"));
             string list = Part(output, brands.Trim());
-            Assert.Equal(4, Count(list, "CellStoreSearch(Clone)"));
+            Assert.Equal(4, AppRun.Count(list, "CellStoreSearch(Clone)"));
             Assert.Contains("storeName \"Cedar Works\"", list);
             Assert.Contains("store_describe \"Beds and wardrobes made to last.\"", list);
             string detail = Part(output, "show Canvas/Store_Detail_UI");
             Assert.Contains("storeName \"Maple Living\"", detail);
             Assert.Contains("[Product] King Bed", detail);
             Assert.DoesNotContain("CellStoreSearch", Part(output, brands.Trim(), 2));
-            Assert.Equal(4, Count(Part(output, brands.Trim(), 3), "CellStoreSearch(Clone)"));
+            Assert.Equal(4, AppRun.Count(Part(output, brands.Trim(), 3), "CellStoreSearch(Clone)"));
             Assert.Contains("已经没有更多数据了！", output);
         }
     }
@@ -153,7 +146,7 @@ public class SearchTests
                 + DragTwice("Canvas/Area_result_ProductUI") + "tap Canvas/Area_result_ProductUI/back_Btn\ntap " + living + "/SubBtn3\nwait 2\n" + result);
             Assert.DoesNotContain("[exception]", output);
             string first = Part(output, "show Canvas/Area_classify_UI");
-            Assert.Equal(2, Count(first, "CommonSubClassifyUIPrefab3(Clone)"));
+            Assert.Equal(2, AppRun.Count(first, "CommonSubClassifyUIPrefab3(Clone)"));
             Assert.Contains("mText \"Bedroom\"", first);
             Assert.Contains("mImage sprite=image(16x16)", first);
             string subs = Part(output, "show " + living);
@@ -161,13 +154,13 @@ public class SearchTests
             Assert.DoesNotContain("SubBtn4", subs);
             string sofa = Part(output, result.Trim());
             Assert.Contains("class_word \"Sofa\"", sofa);
-            Assert.Equal(2, Count(sofa, "CellProductSearch(Clone)"));
+            Assert.Equal(2, AppRun.Count(sofa, "CellProductSearch(Clone)"));
             Assert.Contains("productName_text \"Linen Armchair\"", sofa);
             Assert.DoesNotContain("Area_classify_UI", Part(output, "show Canvas/Area_classify_UI", 2));
             Assert.Contains("已经没有更多数据了！", output);
             string art = Part(output, result.Trim(), 2);
             Assert.Contains("class_word \"Wall art\"", art);
-            Assert.Equal(2, Count(art, "CellPictureSearch(Clone)"));
+            Assert.Equal(2, AppRun.Count(art, "CellPictureSearch(Clone)"));
             Assert.Contains("productName_text \"Ink Bamboo\"", art);
             Assert.DoesNotContain("Oak Sofa", art);
         }

@@ -30,20 +30,20 @@ public class ShareTests
             string first = photos[0].Groups[1].Value, second = photos[1].Groups[1].Value;
             Assert.StartsWith(Path.Combine(app.DataDir, "Galbevel", "RalvoVik_"), first);
             Assert.True(File.Exists(second));
-            string shown = ARTests.Part(output, "show HorizontalCanvas");
+            string shown = AppRun.Part(output, "show HorizontalCanvas");
             Assert.Contains("ShareImageUI\n    shareTex texture=(1920x1080)\n    QQbtn", shown);
             Assert.DoesNotContain("size_box_object", shown);
             foreach (string platform in new[] { "QQ", "WeChat", "WeChatMoments", "SinaWeibo" })
                 Assert.Matches("\\[service\\] share " + platform + " \\{.*\"image\":\"" + Regex.Escape(first) + "\"", output);
-            Assert.Equal(4, Regex.Matches(ARTests.Part(output, "tap ShareImageUI/WeChatSessionBtn") + ARTests.Part(output, "tap ShareImageUI/WechatTimelineBtn") +
-                ARTests.Part(output, "tap ShareImageUI/SinaBlogBtn") + ARTests.Part(output, "tap ShareImageUI/QQbtn"), "\\[log\\] share result :").Count);
-            Assert.Contains("\"image\":\"" + second + "\"", ARTests.Part(output, "tap ShareImageUI/QQbtn", 2));
-            Assert.Single(Regex.Matches(ARTests.Part(output, "show HorizontalCanvas#1"), "ShareImageUI"));
-            Assert.DoesNotContain("ShareImageUI", ARTests.Part(output, "show HorizontalCanvas#2"));
-            Assert.Contains("DropDownList\n    ShareAppBtn", ARTests.Part(output, "show Main_menu_UI/ConfigDropDownList"));
-            Assert.Single(Regex.Matches(ARTests.Part(output, "show Canvas"), "  ShareAppUI\n    m_pBackBtn"));
-            Assert.Contains("no object Canvas/ShareAppUI", ARTests.Part(output, "show Canvas/ShareAppUI"));
-            Assert.DoesNotContain("  DropDownList", ARTests.Part(output, "show Main_menu_UI/ConfigDropDownList#1"));
+            Assert.Equal(4, Regex.Matches(AppRun.Part(output, "tap ShareImageUI/WeChatSessionBtn") + AppRun.Part(output, "tap ShareImageUI/WechatTimelineBtn") +
+                AppRun.Part(output, "tap ShareImageUI/SinaBlogBtn") + AppRun.Part(output, "tap ShareImageUI/QQbtn"), "\\[log\\] share result :").Count);
+            Assert.Contains("\"image\":\"" + second + "\"", AppRun.Part(output, "tap ShareImageUI/QQbtn", 2));
+            Assert.Single(Regex.Matches(AppRun.Part(output, "show HorizontalCanvas#1"), "ShareImageUI"));
+            Assert.DoesNotContain("ShareImageUI", AppRun.Part(output, "show HorizontalCanvas#2"));
+            Assert.Contains("DropDownList\n    ShareAppBtn", AppRun.Part(output, "show Main_menu_UI/ConfigDropDownList"));
+            Assert.Single(Regex.Matches(AppRun.Part(output, "show Canvas"), "  ShareAppUI\n    m_pBackBtn"));
+            Assert.Contains("no object Canvas/ShareAppUI", AppRun.Part(output, "show Canvas/ShareAppUI"));
+            Assert.DoesNotContain("  DropDownList", AppRun.Part(output, "show Main_menu_UI/ConfigDropDownList#1"));
         }
     }
 
@@ -56,11 +56,11 @@ public class ShareTests
             int start = output.IndexOf("[service] umeng start UMENG_APPKEY Android");
             Assert.True(start >= 0);
             Assert.True(output.IndexOf("[service] umeng resume UMENG_APPKEY Android") > start);
-            Assert.Contains("[service] umeng pause", ARTests.Part(output, "pause"));
-            Assert.Contains("[service] umeng resume UMENG_APPKEY Android", ARTests.Part(output, "resume"));
-            Assert.Contains("[service] umeng pause", ARTests.Part(output, "pause", 2));
-            Assert.Contains("[service] umeng resume UMENG_APPKEY Android", ARTests.Part(output, "resume", 2));
-            Assert.Contains("[service] umeng quit", ARTests.Part(output, "quit"));
+            Assert.Contains("[service] umeng pause", AppRun.Part(output, "pause"));
+            Assert.Contains("[service] umeng resume UMENG_APPKEY Android", AppRun.Part(output, "resume"));
+            Assert.Contains("[service] umeng pause", AppRun.Part(output, "pause", 2));
+            Assert.Contains("[service] umeng resume UMENG_APPKEY Android", AppRun.Part(output, "resume", 2));
+            Assert.Contains("[service] umeng quit", AppRun.Part(output, "quit"));
         }
     }
 
