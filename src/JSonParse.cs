@@ -498,6 +498,13 @@ public class JsonParse : MonoBehaviour {
                                 temp.isOutOfStock = false;
                             }
                             temp.status = getJsonData(jd2[i], "status");
+                            if (StaticFunctionList.getJsonData(jd2[i], "frameList") != null)
+                            {
+                                JsonData tempJD = jd2[i]["frameList"];
+                                temp.pictureFrameUrl = getJsonData(tempJD, "pictureFrameUrl");
+                                temp.frameWidth = float.Parse(getJsonData(tempJD, "frameWidth"));
+                                temp.frameHeight = float.Parse(getJsonData(tempJD, "frameHeight"));
+                            }
                             _product_List.Add(new PictureData(temp));
 
                         }

@@ -108,17 +108,18 @@ public class ARTests
         }
     }
 
-    // A framed picture gets its frame; an unframed one shows the picture alone. A second view within 10 minutes
-    // is not counted again; the models of an earlier visit are cleared.
+    // A framed picture found by search gets its frame; an unframed one from the feed shows the picture alone.
+    // A second view within 10 minutes is not counted again; the models of an earlier visit are cleared.
     [Fact]
     public void PicturesBecomeMuralsAndClicksCountOncePerTenMinutes()
     {
         using (var app = new AppRun().StartServer())
         {
-            string output = app.Play(Home + "tap Container/[Picture] Sunrise Canvas\nwait 0.5\ntap Search_Picture_detail_UI/seeBtn\nwait 2\n" +
+            string output = app.Play(Home + "tap goto_searchUI_btn\n" + SearchTests.Find("canvas") +
+                "tap ProductSearchUI/Container/[Picture] Sunrise Canvas\nwait 0.5\ntap Search_Picture_detail_UI/seeBtn\nwait 2\n" +
                 "target ImageTarget found\ntap left_funiture_icons/Icon0\nshow ARModels\ntap HorizontalCanvas/back_btn\nwait 0.5\n" +
                 "tap Search_Picture_detail_UI/seeBtn\nwait 2\ntap HorizontalCanvas/back_btn\nwait 0.5\ntap Search_Picture_detail_UI/DetailBackbtn\nwait 0.7\n" +
-                "drag Canvas/MainUI/Main_menu_UI/MainMenuScrollerView 0 1500\ntap Container/[Picture] Ink Bamboo\nwait 0.5\n" +
+                "tap goto_mainmenuUI_btn\ndrag Canvas/MainUI/Main_menu_UI/MainMenuScrollerView 0 1500\ntap Container/[Picture] Ink Bamboo\nwait 0.5\n" +
                 "tap Search_Picture_detail_UI/seeBtn\nwait 2\ntap left_funiture_icons/Icon0\nshow ARModels#1\n");
             Assert.Contains("wallFrame(Clone)(Clone)\n      frame_go texture=(16x16) scale=(660.0, 460.0, 1.0)\n      mural_go texture=(16x16) scale=(600.0, 400.0, 1.0)",
                 AppRun.Part(output, "show ARModels"));
