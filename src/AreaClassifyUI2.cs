@@ -37,20 +37,26 @@ public class AreaClassifyUI2 : MonoBehaviour {
         // 进入界面自动加载数据. 
         if (mLoadingState != LoadingState.Loading
                 && mLoadingState != LoadingState.Loaded) {
+            mLoadingState = LoadingState.Loading;
             StartCoroutine (loadDataThread ());
         }
     }
 
     void OnDisable() {
         mLoadTimes = 0;
+        if (mLoadingState == LoadingState.Loading) {
+            mLoadingState = LoadingState.NotStart;
+        }
     }
 
     // Use this for initialization
     void Start() {
         instance = this; // 单例赋值
         OnBtnClick();
-        mLoadingState = LoadingState.Loading;
-        StartCoroutine (loadDataThread ());
+        if (mLoadingState != LoadingState.Loading) {
+            mLoadingState = LoadingState.Loading;
+            StartCoroutine (loadDataThread ());
+        }
     }
 
     public void init(bool s) {

@@ -39,12 +39,16 @@ public class AreaClassifyUI3 : MonoBehaviour {
         // 进入界面自动加载数据. 
         if (mLoadingState != LoadingState.Loading
             && mLoadingState != LoadingState.Loaded) {
+            mLoadingState = LoadingState.Loading;
             StartCoroutine(loadDataThread());
         }
     }
 
     void OnDisable() {
         mLoadTimes = 0;
+        if (mLoadingState == LoadingState.Loading) {
+            mLoadingState = LoadingState.NotStart;
+        }
     }
 
     // Use this for initialization
@@ -81,6 +85,7 @@ public class AreaClassifyUI3 : MonoBehaviour {
         List<Galbevel.Data.FirstCategory> listItems = _data.data.list;
         if (listItems == null) {
             Debuger.LogError("AreaClassifyUI2.SetUIData, para ClassifyCategory list is null!");
+            return;
         }
 
         int length = listItems.Count;

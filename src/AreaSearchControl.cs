@@ -192,6 +192,7 @@ public class AreaSearchControl : MonoBehaviour, IBeginDragHandler, IEndDragHandl
         if (www.error != null)
         {
             Debuger.Log("www.error: " + www.error);
+            this.index_end = this.index_start - 1;
             string _wrong_tip = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, _wrong_tip, 1.0f));
         }

@@ -51,6 +51,7 @@ public class CallPhoneFunction : MonoBehaviour
         MainUI.instance.MakeSureCallUI.SetActive(true);
         callSureBtn.onClick.RemoveAllListeners();
         callSureBtn.onClick.AddListener(CallPhone);
+        CallCancelBtn.onClick.RemoveAllListeners();
         CallCancelBtn.onClick.AddListener(()=> 
         {
             MainUI.instance.MakeSureCallUI.SetActive(false);
@@ -77,7 +78,7 @@ public class CallPhoneFunction : MonoBehaviour
                 });
             }
             string result = _mobilephone.Insert(3, s_devide);
-            return result.Insert(8, s_devide);
+            return result.Length > 8 ? result.Insert(8, s_devide) : result;
         }
         else
         {
@@ -91,6 +92,7 @@ public class CallPhoneFunction : MonoBehaviour
         MainUI.instance.MakeSureCallUI.SetActive(true);
         callSureBtn.onClick.RemoveAllListeners();
         callSureBtn.onClick.AddListener(CallMobilePhone);
+        CallCancelBtn.onClick.RemoveAllListeners();
         CallCancelBtn.onClick.AddListener(()=> 
         {
             MainUI.instance.MakeSureCallUI.SetActive(false);

@@ -40,7 +40,7 @@ public class CellFurnitureSuit :CellView, IPointerClickHandler
 	
 	public override void SetData(EnhancedScrollerDemos.MultipleCellTypesDemo.Data data)
 	{
-		base.SetData(_data);
+		base.SetData(data);
 		furnitureSuitData = data as FurnitureSuitData;
 		forniture_suit_name.text = furnitureSuitData.para.productName;
 		forniture_suit_describe.text= furnitureSuitData.para.productDescribe;
@@ -67,6 +67,7 @@ public class CellFurnitureSuit :CellView, IPointerClickHandler
 		while (!www.isDone) {
 			if (currentTime > StaticFunctionList.overTime) {
 				www.Dispose ();
+				isDownLoadError=true;
 				break;
 			}
 			currentTime += StaticFunctionList.spanTime;
@@ -74,7 +75,7 @@ public class CellFurnitureSuit :CellView, IPointerClickHandler
 			
 			
 		}
-		if (www.error != null) {
+		if (isDownLoadError || www.error != null) {
 			www.Dispose ();
 			forniture_suit_icon.sprite=Resources.Load<Sprite>("shibai");
 			isDownLoadError=true;

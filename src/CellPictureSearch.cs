@@ -194,7 +194,7 @@ public class CellPictureSearch : CellView,IPointerClickHandler
             seSelectBtn.GetComponent<Image>().sprite = NoSelectedSp;
 
         }
-        SelectedCellManager.resetSelectedProductDataNumber();
+        SelectedCellManager.resetSelectedPictureDataNumber();
         resetContainerRect(true);
     }
 
@@ -226,13 +226,14 @@ public class CellPictureSearch : CellView,IPointerClickHandler
             if (currentTime > StaticFunctionList.overTime)
             {
                 www.Dispose();
+                isDownLoadError = true;
                 break;
             }
             currentTime += StaticFunctionList.spanTime;
             yield return new WaitForSeconds(StaticFunctionList.spanTime);
         }
 
-        if (www.error != null)
+        if (isDownLoadError || www.error != null)
         {
             www.Dispose();
             product_icon_image.sprite = Resources.Load<Sprite>("shibai");

@@ -48,6 +48,11 @@ public class FeedbackSubmit : MonoBehaviour {
     {
         contactWay_Field.text = string.Empty;
         info_Text_Field.text = string.Empty;
+        if (currentSubmitState == SubmitState.Submitting)
+        {
+            currentSubmitState = SubmitState.Free;
+            information = null;
+        }
     }
 
 

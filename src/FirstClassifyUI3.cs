@@ -38,6 +38,7 @@ public class FirstClassifyUI3 : MonoBehaviour
 
         mIndex = _index;
 
+        gameObject.GetComponent< Button >().onClick.RemoveAllListeners();
         gameObject.GetComponent< Button >().onClick.AddListener(delegate ()
         {   
             AreaClassifyUI3.instance.OpenSecondClassifyUI( mIndex);

@@ -210,6 +210,7 @@ public class FurnitureSuitController : MonoBehaviour,IBeginDragHandler,IEndDragH
         if (www.error != null)
         {
             Debuger.Log("www.error: " + www.error);
+            index_end = index_start - 1;
             //https://docs.unity3d.com/ScriptReference/MonoBehaviour.StartCoroutine.html
             string _str = "网络连接错误！";
             StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,

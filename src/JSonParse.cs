@@ -126,7 +126,7 @@ public class JsonParse : MonoBehaviour {
                 for (int i = 0; i < jd2.Count; i++)
                 {
                     ProductPara temp = new ProductPara();
-                    jd2.Keys.Contains("productId");
+                    jd2[i].Keys.Contains("productId");
                     temp.product_name = StaticFunctionList.getJsonData(jd2[i], "productName");
                     temp.product_id = StaticFunctionList.getJsonData(jd2[i], "productCode");
                     temp.icon_name = StaticFunctionList.getJsonData(jd2[i], "productImageName");
@@ -142,12 +142,16 @@ public class JsonParse : MonoBehaviour {
                     temp.status = StaticFunctionList.getJsonData(jd2[i], "status");
                     temp.product_material = StaticFunctionList.getJsonData(jd2[i], "productMaterial");
                     temp.product_type = StaticFunctionList.getJsonData(jd2[i], "marque");
-                    temp.product_length = int.Parse(jd2[i]["productLength"].ToString());
-                    temp.product_width = int.Parse(jd2[i]["productWidth"].ToString());
-                    temp.product_height = int.Parse(jd2[i]["productHeight"].ToString());
+                    if (StaticFunctionList.getJsonData(jd2[i], "productLength") != null)
+                        temp.product_length = int.Parse(jd2[i]["productLength"].ToString());
+                    if (StaticFunctionList.getJsonData(jd2[i], "productWidth") != null)
+                        temp.product_width = int.Parse(jd2[i]["productWidth"].ToString());
+                    if (StaticFunctionList.getJsonData(jd2[i], "productHeight") != null)
+                        temp.product_height = int.Parse(jd2[i]["productHeight"].ToString());
                     temp.icon_url = StaticFunctionList.getJsonData(jd2[i], "productImage");
                     temp.product_description = StaticFunctionList.getJsonData(jd2[i], "productDescript");
-                    temp.likeNum = int.Parse(StaticFunctionList.getJsonData(jd2[i], "favorite"));
+                    if (StaticFunctionList.getJsonData(jd2[i], "favorite") != null)
+                        temp.likeNum = int.Parse(StaticFunctionList.getJsonData(jd2[i], "favorite"));
                     if (StaticFunctionList.getBoolJsonData(jd2[i], "isdelete"))
                     {
                         temp.isOutOfStock = true;

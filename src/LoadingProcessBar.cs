@@ -43,6 +43,8 @@ public class LoadingProcessBar : MonoBehaviour {
         {
             return false;
         }
+        progress.maxValue = max_value;
+        progress_threshold = t_threshold * max_value;
         progress.value = 0;
         return true;
     }

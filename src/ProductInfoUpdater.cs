@@ -37,6 +37,7 @@ public class ProductInfoUpdater:MonoBehaviour
 	public IEnumerator refreshProductInfoThread(ProductPara para)
 	{
 
+		UpdateInterfaceEnum _update_interface = currentUpdateInterface;
 		String _url = ProductInfoParse.getProductInfoFromid(para.product_id);
 		WWW json= new WWW( _url);
 		yield return json;
@@ -76,7 +77,7 @@ public class ProductInfoUpdater:MonoBehaviour
 		{
 			DBManager.instance.updateProductInfo(para);
 		}
-		if (currentUpdateInterface == UpdateInterfaceEnum.ProductListDetails)
+		if (_update_interface == UpdateInterfaceEnum.ProductListDetails)
 		{
 			if (ProductDetails.instance != null)
 			{

@@ -174,6 +174,7 @@ public class ProductSearchControl : MonoBehaviour ,IBeginDragHandler, IEndDragHa
 		if(www.error!=null)
 		{
 			Debuger.Log ("www.error: "+www.error);
+			index_end=index_start-1;
 			string info="网络连接错误！";
 			StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,info,1.0f));
 		}

@@ -55,6 +55,7 @@ public class StatePlayTween : MonoBehaviour
 		if (activeOnDisable && mDotTweenAnimation != null)
 		{
 			mDotTweenAnimation.DOPlayBackwards();
+			isvisible = false;
 		}
 		Debuger.Log("Disable!!!StatePlayTween");   
 	}

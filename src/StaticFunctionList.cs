@@ -351,7 +351,7 @@ public class StaticFunctionList : MonoBehaviour {
 	/// <param name="_time">_time.</param>
 	public static void destroyObject(GameObject _obj,float _time)
 	{
-		DestroyObject(_obj);
+		DestroyObject(_obj,_time);
 	}
 
 	/// <summary>

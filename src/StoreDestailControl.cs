@@ -295,6 +295,7 @@ public class StoreDestailControl : MonoBehaviour,IBeginDragHandler, IEndDragHand
             else
             {
                 Debuger.Log("www.error: " + www.error);
+                index_end = index_start - 1;
                 string error_content = "网络连接错误！";
                 StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, error_content, 1));
 
@@ -349,7 +350,7 @@ public class StoreDestailControl : MonoBehaviour,IBeginDragHandler, IEndDragHand
             {
                 
                 www.Dispose();
-
+                isDownLoadError = true;
                 break;
 
             }
@@ -366,7 +367,7 @@ public class StoreDestailControl : MonoBehaviour,IBeginDragHandler, IEndDragHand
 
         }
 
-        if (www.error != null)
+        if (isDownLoadError || www.error != null)
         {
             www.Dispose();
             storeImage.sprite = Resources.Load<Sprite>("shibai");
@@ -376,7 +377,7 @@ public class StoreDestailControl : MonoBehaviour,IBeginDragHandler, IEndDragHand
         }
         
 
-        if (www.isDone && !isDownLoadError)
+        if (!isDownLoadError && www.isDone)
         {
 
             Texture2D tex = www.texture;

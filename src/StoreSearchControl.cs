@@ -42,7 +42,7 @@ public class StoreSearchControl : MonoBehaviour  ,IBeginDragHandler, IEndDragHan
 	private int index_start, index_end;
 	private Vector2 prePointPos;
 	private bool note_no_more_product;
-	public void Ondisable()
+	public void OnDisable()
 	{
 		MainUI.instance.wrong_code_image.SetActive (false);
 	}
@@ -109,6 +109,7 @@ public class StoreSearchControl : MonoBehaviour  ,IBeginDragHandler, IEndDragHan
 		if(www.error!=null)
 		{
 			Debuger.Log("www.error: "+www.error);
+			index_end=index_start-1;
 			string info="网络连接错误！";
 			StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,info,1.0f));
 		}

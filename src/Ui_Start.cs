@@ -80,6 +80,7 @@ public class Ui_Start : MonoBehaviour
         submit_btn.onClick.AddListener(SubmitFuction);
 
         goBg_Length = goBg.Length;
+        url = StaticFunctionList.getFeedbackURL();
         ShowSelectIndex();
     }
 

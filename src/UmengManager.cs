@@ -10,11 +10,11 @@ public class UmengManager : MonoBehaviour
 		Analytics.onResume(Analytics.AppKey,Analytics.ChannelId);
 	}
 	/// <summary>
-	/// Reports alternate between pause and resume, assuming Unity calls this once per pause and
-	/// once per resume.
+	/// Reports a pause or a resume as Unity tells it (it also calls this with false as the app starts).
 	/// </summary>
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
+		isPause = pauseStatus;
 		if (isPause)
 		{
 			Analytics.onPause();
@@ -23,7 +23,6 @@ public class UmengManager : MonoBehaviour
 		{
 			Analytics.onResume(Analytics.AppKey,Analytics.ChannelId);
 		}
-		isPause = !isPause;
 	}
 	void OnApplicationQuit()
 	{

@@ -83,6 +83,37 @@ public sealed class AppRun : IDisposable
         });
     }
 
+    public void StopServer() { server.Kill(); server.WaitForExit(); }
+
+    Process player;
+    readonly StringBuilder printed = new StringBuilder();
+    int steps;
+
+    /// <summary>Runs these commands on a player that keeps running between calls (started by the first), so the
+    /// server may be stopped or started between steps; returns what the player printed so far.</summary>
+    public string Step(string commands)
+    {
+        if (player == null)
+        {
+            var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 };
+            info.ArgumentList.Add(Dll("Player"));
+            info.Environment["UNITY_PERSISTENT_DATA"] = DataDir;
+            info.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + port;
+            player = Process.Start(info);
+            player.OutputDataReceived += (s, e) => { lock (printed) printed.AppendLine(e.Data); };
+            player.BeginOutputReadLine();
+        }
+        string mark = "# step " + ++steps;
+        player.StandardInput.Write(commands.Replace("\r", "") + mark + "\n");
+        player.StandardInput.Flush();
+        for (int i = 0; i < 1200; i++)
+        {
+            lock (printed) if (printed.ToString().Contains("> " + mark + "\n")) return printed.ToString();
+            Thread.Sleep(100);
+        }
+        throw new Exception("the player did not reach " + mark + ":\n" + printed);
+    }
+
     /// <summary>What the nth run of this command printed, up to the next command.</summary>
     public static string Part(string output, string command, int nth = 1)
     {
@@ -101,6 +132,7 @@ public sealed class AppRun : IDisposable
 
     public void Dispose()
     {
+        if (player != null && !player.HasExited) player.Kill();
         if (server != null && !server.HasExited) server.Kill();
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
     }

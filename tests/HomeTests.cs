@@ -35,6 +35,22 @@ public class HomeTests
         }
     }
 
+    // A page that fails while the network is down is asked for again once it is back, not skipped.
+    [Fact]
+    public void AFeedPageThatFailsIsAskedAgain()
+    {
+        using (var app = new AppRun().StartServer())
+        {
+            string drag = "drag " + Feed + " 0 2000\nwait 1\n";
+            app.Step(Home + drag);
+            app.StopServer();
+            int failed = app.Step(drag).Length;
+            app.StartServer();
+            string output = app.Step(drag).Substring(failed);
+            Assert.Contains("gethotproductlist?from=12&to=19", output);
+        }
+    }
+
     // Each swipe shows the next banner and holds the carousel for 5 s; four swipes tap each banner once. A tap opens
     // the product or, since the mend, the picture. Then the carousel moves on by itself.
     [Fact]

@@ -12,13 +12,15 @@ public class PagesTests
         return "type " + Feedback + "info_Text_Field " + message + "\ntype " + Feedback + "contactWay_Field " + contact + "\ntap " + Feedback + "submitBtn\n";
     }
 
+    // Leaving the panel while a message is on its way does not stop the next one from being sent.
     [Fact]
     public void FeedbackIsSentAndKeptByTheServer()
     {
         using (var app = new AppRun().StartServer())
         {
-            string output = app.Play(Start + "tap Canvas/MainUI/goto_feedbackUI_btn\n" + Send("很好用", "a@b.com") + "wait 0.5\nshow Canvas/Feedback_UI\n");
-            Assert.Contains("[feedback] #1 type=email contact=a@b.com", app.ServerOutput.ToString());
+            string open = "tap Canvas/MainUI/goto_feedbackUI_btn\n";
+            string output = app.Play(Start + open + Send("第一条", "c@d.com") + "tap " + Feedback + "backBtn\n" + open + Send("很好用", "a@b.com") + "wait 0.5\nshow Canvas/Feedback_UI\n");
+            Assert.Contains("type=email contact=a@b.com", app.ServerOutput.ToString());
             string shown = AppRun.Part(output, "show Canvas/Feedback_UI");
             Assert.Contains("sendSuccess_Image_Text \"发送成功\"", shown);
             Assert.Contains("info_Text_Field input=\"\"", shown);

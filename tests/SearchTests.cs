@@ -141,7 +141,9 @@ public class SearchTests
         const string result = "show Canvas/Area_result_ProductUI\n";
         using (var app = new AppRun().StartServer())
         {
-            string output = app.Play(Start + "tap MiddleBtnBg(Clone)/goto_areaclassifyUI_btn\nwait 1\nshow Canvas/Area_classify_UI\n"
+            // Left at once and opened again: the load that leaving stopped starts again, once.
+            string output = app.Play(Start + "tap MiddleBtnBg(Clone)/goto_areaclassifyUI_btn\ntap Canvas/Area_classify_UI/bacBtn\n"
+                + "tap MiddleBtnBg(Clone)/goto_areaclassifyUI_btn\nwait 1\nshow Canvas/Area_classify_UI\n"
                 + "tap CommonSubClassifyUIPrefab3(Clone)#1\nshow " + living + "\ntap " + living + "/SubBtn0\nwait 2\n" + result + "show Canvas/Area_classify_UI\n"
                 + DragTwice("Canvas/Area_result_ProductUI") + "tap Canvas/Area_result_ProductUI/back_Btn\ntap " + living + "/SubBtn3\nwait 2\n" + result);
             Assert.DoesNotContain("[exception]", output);

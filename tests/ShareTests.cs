@@ -52,14 +52,16 @@ public class ShareTests
     {
         using (var app = new AppRun().StartServer())
         {
-            string output = app.Play("wait 0.5\npause\nwait 0.2\nresume\nwait 0.2\npause\nresume\n");
+            // Unity also tells the app it is not paused as it starts: the first resume.
+            string output = app.Play("wait 0.5\nresume\npause\nwait 0.2\nresume\nwait 0.2\npause\nresume\n");
             int start = output.IndexOf("[service] umeng start UMENG_APPKEY Android");
             Assert.True(start >= 0);
             Assert.True(output.IndexOf("[service] umeng resume UMENG_APPKEY Android") > start);
+            Assert.DoesNotContain("[service] umeng pause", AppRun.Part(output, "resume"));
             Assert.Contains("[service] umeng pause", AppRun.Part(output, "pause"));
-            Assert.Contains("[service] umeng resume UMENG_APPKEY Android", AppRun.Part(output, "resume"));
-            Assert.Contains("[service] umeng pause", AppRun.Part(output, "pause", 2));
             Assert.Contains("[service] umeng resume UMENG_APPKEY Android", AppRun.Part(output, "resume", 2));
+            Assert.Contains("[service] umeng pause", AppRun.Part(output, "pause", 2));
+            Assert.Contains("[service] umeng resume UMENG_APPKEY Android", AppRun.Part(output, "resume", 3));
             Assert.Contains("[service] umeng quit", AppRun.Part(output, "quit"));
         }
     }

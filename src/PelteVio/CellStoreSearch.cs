@@ -102,7 +102,7 @@ namespace PelteVio
             isDownLoadError2 = false;
             float currentTime = 0f;
             WWW www = new WWW(storeData.para.seller_icon_url);
-            WWW www2 = new WWW(storeData.para.storeBanner);
+            WWW www2 = storeData.para.storeBanner != null ? new WWW(storeData.para.storeBanner) : null;
 
             while (!www.isDone)
             {
@@ -116,7 +116,7 @@ namespace PelteVio
 				currentTime += StaticFunctionList.spanTime;
 				yield return new WaitForSeconds(StaticFunctionList.spanTime);
             }
-            while (!www2.isDone)
+            while (www2 != null && !www2.isDone)
             {
 				if (currentTime > StaticFunctionList.overTime )
 				{
@@ -130,13 +130,13 @@ namespace PelteVio
             }
 
 
-            if (www.error != null)
+            if (!isDownLoadError && www.error != null)
             {
                 www.Dispose();
                 store_icon.sprite=Resources.Load<Sprite>("shibai");
                 isDownLoadError = true;
             }
-            if (www2.error != null)
+            if (!isDownLoadError2 && www2 != null && www2.error != null)
             {
                 www2.Dispose();
                 storeBanner.sprite=Resources.Load<Sprite>("shibai");
@@ -150,7 +150,7 @@ namespace PelteVio
                 store_icon.sprite = Sprite.Create(tex,new Rect(0, 0, tex.width, tex.height),new Vector2(0,0));
                 icon_load_state=DownloadState.Downloaded;
             }
-            if(!isDownLoadError2 && www2.isDone)
+            if(!isDownLoadError2 && www2 != null && www2.isDone)
             {
                 Texture2D tex = www2.texture;
                 storeBanner.type = Image.Type.Simple;

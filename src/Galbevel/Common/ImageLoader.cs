@@ -20,6 +20,7 @@ namespace Galbevel.Common
 
         public virtual void loadImage(string _url)
         {
+            StopAllCoroutines();
             // The old sprite is cleared first, so a stale picture never stays up while a new URL
             // loads or fails.
             if (image != null)
@@ -66,6 +67,7 @@ namespace Galbevel.Common
                 www.Dispose();
                 image.sprite = Resources.Load<Sprite>("shibai");
                 isDownLoadError = true;
+                loadState = LoadingState.LoadWithError;
             }
             if (!isDownLoadError)
             {
@@ -78,6 +80,7 @@ namespace Galbevel.Common
                     {
                         image.sprite = Resources.Load<Sprite>("shibai");
                         isDownLoadError = true;
+                        loadState = LoadingState.LoadWithError;
                         www.Dispose();
                     }
                     else
@@ -85,6 +88,7 @@ namespace Galbevel.Common
                         image.type = Image.Type.Simple;
                         // Uses the whole texture, with the pivot at the bottom-left corner.
                         image.sprite = Sprite.Create(tex2, new Rect(0.0f, 0.0f, tex2.width, tex2.height), new Vector2(0.0f, 0.0f));
+                        loadState = LoadingState.Loaded;
                         www.Dispose();
                     }
                 }
