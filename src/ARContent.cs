@@ -209,7 +209,7 @@ public class ARContent : MonoBehaviour
             isDownLoadError = true;
             Debuger.Log("creatmural loadProductImage!!! www.error: " + www.error);
         }
-        while (!www.isDone)
+        while (!isDownLoadError && !www.isDone)
         {
             
 
@@ -219,7 +219,7 @@ public class ARContent : MonoBehaviour
             {
 
                 www.Dispose();
-
+                isDownLoadError = true;
                 break;
 
             }
@@ -237,8 +237,9 @@ public class ARContent : MonoBehaviour
 
         }
         Debuger.Log("creatmural loadProductImage!!!99999 currentTime is " + currentTime);
-        if (www.error != null)
+        if (!isDownLoadError && www.error != null)
         {
+            isDownLoadError = true;
             Debuger.Log("99999999999creatmural loadProductImage!!! #########  www.error:" + www.error);
         }
 

@@ -43,6 +43,7 @@ public class DatasetWWW : MonoBehaviour
 
 		if (www.error!=null) {
 			Debuger.Log ("Download xml data error: "+ xmlname + " ," + www.error);
+			www.Dispose();
 		} else {
 			Debuger.Log ("Complete Download XML: "+ xmlname);
 			if(!Directory.Exists(data_path))
@@ -66,6 +67,7 @@ public class DatasetWWW : MonoBehaviour
 		
 		if (www.error!=null) {
 			Debuger.Log ("Download xml data error: "+ dataname + " ," + www.error);
+			www.Dispose();
 		} else {
 			Debuger.Log ("Complete Download datafile: "+ dataname);
 			if(!Directory.Exists(data_path))

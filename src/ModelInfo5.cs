@@ -336,7 +336,7 @@ public class ModelInfo5{
 			downloadState=DownloadState.NullModelName;
 			yield return null;
 		}
-		else if(ModelManager5.instance.model_name_modelinfo_dict.ContainsKey(para.uniquemodelname)){
+		else if(ModelManager5.instance.model_name_modelinfo_dict.ContainsKey(para.uniquemodelname) && ModelManager5.instance.model_name_modelinfo_dict[para.uniquemodelname]!=this){
 			
 			Debuger.Log("ModelManager5.instance.model_name_modelinfo_dict.ContainsKey(para.uniquemodelname)");
 			
@@ -384,7 +384,7 @@ public class ModelInfo5{
 			
 		}
 		else{
-			ModelManager5.instance.model_name_modelinfo_dict.Add(para.uniquemodelname,this);
+			ModelManager5.instance.model_name_modelinfo_dict[para.uniquemodelname]=this;
 			Debuger.Log("inside thread downloadBundleDirectFromInternet");
 			downloadState=DownloadState.Downloading;
 
@@ -458,7 +458,7 @@ public class ModelInfo5{
 							if (size_object != null) {
 								ResizeRectangle2 _size = size_object.GetComponent<ResizeRectangle2>();
 								if (_size != null) {
-									_size.setInitSize(this.length, this.width);//！！!!需要将前面读出的数值与最后交换		
+									_size.setInitSize(this.length*0.001f, this.width*0.001f);//！！!!需要将前面读出的数值与最后交换		
 									Debuger.LogError("转向设置长宽");
 								}
 							}

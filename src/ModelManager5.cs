@@ -121,12 +121,14 @@ public class ModelManager5 : MonoBehaviour
 		if(_ismeasure)
 		{
 			currentModelInfo.size_object.SetActive(true);
-			currentModelInfo.model_object.SetActive(false);
+			if(currentModelInfo.model_object != null)
+				currentModelInfo.model_object.SetActive(false);
 		}
 		else
 		{
 			currentModelInfo.size_object.SetActive(false);
-			currentModelInfo.model_object.SetActive(true);
+			if(currentModelInfo.model_object != null)
+				currentModelInfo.model_object.SetActive(true);
 		}
 		
 	}//end of function showMeasureResult()
@@ -217,6 +219,10 @@ public class ModelManager5 : MonoBehaviour
 			{
 				//load from cache
 				currentModelInfo = display_modelinfo_dict[_para.product_id];
+				if(currentModelInfo.downloadState == ModelInfo5.DownloadState.DownloadWithError)
+				{
+					currentModelInfo.startLoadingModelInfo();
+				}
 																
 				currentModelInfo.setActive(_display_when_download);
 				if(FurnitureController5.instance !=null)
@@ -283,6 +289,11 @@ public class ModelManager5 : MonoBehaviour
 			{
 				//load from cache
 				ModelInfo5 tmp_modelInfo5 = display_modelinfo_dict[_para.product_id];
+				if(tmp_modelInfo5.downloadState == ModelInfo5.DownloadState.DownloadWithError)
+				{
+					tmp_modelInfo5.startLoadingModelInfo();
+				}
+				currentModelInfo = tmp_modelInfo5;
 				
 				if(FurnitureController5.instance !=null)
 				{
@@ -294,7 +305,6 @@ public class ModelManager5 : MonoBehaviour
 					tmp_modelInfo5.loadingAction = ModelInfo5.LoadingActionEnum.LoadMultiple;
 					tmp_modelInfo5.loadingObjList = _pos_rot_list;
 					FurnitureIconList.instance.addModelInfo5IntoFurnitureIconList(tmp_modelInfo5);
-					currentModelInfo = tmp_modelInfo5;
 				}
 				
 				if(_para.isRealViewReady)

@@ -87,7 +87,7 @@ public class MutipleAction : MonoBehaviour {
 		//取消父物体点击事件
 		go.GetComponent<BoxCollider>().enabled = false;
 		//添加子物体触发器
-		foreach (string _modelname in model.subModels) {
+		foreach (string _modelname in subActionInfos.Keys) {
 			go.transform.FindChild(_modelname).GetComponent<BoxCollider>().enabled = true;
 		}
 	}

@@ -95,7 +95,8 @@ public class ProductARModelInfo {
 	{
 		if(_measure_plane != null)
 		{
-			
+			size_object = ProductARModelManager.cloneGameObject(_width, _length, _measure_plane);
+			size_object.transform.parent = parent_object.transform;
 		}
 	}//end of function setMeasureObject()
 	

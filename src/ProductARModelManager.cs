@@ -76,12 +76,14 @@ public class ProductARModelManager : MonoBehaviour
 		if(_ismeasure)
 		{
 			currentModelInfo.size_object.SetActive(true);
-			currentModelInfo.model_object.SetActive(false);
+			if(currentModelInfo.model_object != null)
+				currentModelInfo.model_object.SetActive(false);
 		}
 		else
 		{
 			currentModelInfo.size_object.SetActive(false);
-			currentModelInfo.model_object.SetActive(true);
+			if(currentModelInfo.model_object != null)
+				currentModelInfo.model_object.SetActive(true);
 		}
 		
 	}//end of function showMeasureResult()
@@ -103,6 +105,10 @@ public class ProductARModelManager : MonoBehaviour
 		{
 			if(display_modelinfo_dict.ContainsKey(_para.product_id))
 			{
+				if(display_modelinfo_dict[_para.product_id].downloadState == ProductARModelInfo.DownloadState.DownloadWithError)
+				{
+					StartCoroutine(display_modelinfo_dict[_para.product_id].downloadBundleDirectFromInternet());
+				}
 				if(currentModelInfo!=null && string.Equals(currentModelInfo.modelname,_para.product_id))
 				{
 					currentModelInfo.displayWhendownLoaded = true;
@@ -110,8 +116,12 @@ public class ProductARModelManager : MonoBehaviour
 				}
 				
 				//load from cache
+				if(currentModelInfo!=null)
+				{
+					currentModelInfo.setActive(false);
+				}
 				currentModelInfo = display_modelinfo_dict[_para.product_id];
-				currentModelInfo.displayWhendownLoaded = true;
+				currentModelInfo.setActive(true);
 				return true;
 			}
 		}

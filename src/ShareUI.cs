@@ -31,6 +31,7 @@ public class ShareUI : MonoBehaviour
 
     void OnDisable()
     {
+        Destroy(shareTex.texture);
         shareTex.texture = null;
     }
 
@@ -183,6 +184,7 @@ public class ShareUI : MonoBehaviour
             WWW www = new WWW("file:///" + fileName);
             yield return www;
             Texture2D tex = www.texture;
+            Destroy(shareTex.texture);
             shareTex.texture = tex;
             www.Dispose();
         }

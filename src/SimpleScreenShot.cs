@@ -17,6 +17,11 @@ public class SimpleScreenShot : MonoBehaviour
         screenshotbtn.onClick.AddListener(takeScreenShot);
     }
 
+    private void OnDestroy()
+    {
+        ScreenshotManager.ScreenshotFinishedSaving -= ScreenshotSaved;
+    }
+
     public void takeScreenShot()
     {
         StartCoroutine(ScreenshotManager.Save("Galbevel", "ZalteVio", true, removeCanvas));

@@ -53,7 +53,7 @@ public class TestCameraAccess : MonoBehaviour {
 		if(Application.platform == RuntimePlatform.IPhonePlayer){
 			// On iPhone the video mode width and height are swapped (see the overload below), so
 			// x/y and width/height are exchanged here too.
-			camera_rect = new Rect(camera_height-_postion.y-_postion.height,_postion.y,_postion.height,_postion.width);
+			camera_rect = new Rect(camera_height-_postion.y-_postion.height,_postion.x,_postion.height,_postion.width);
 		}else{
 			// Mirrors y within the frame height, so the rect is measured from the opposite edge of
 			// the image.

@@ -32,7 +32,7 @@ public class TextureLoad : MonoBehaviour {
 
 	public Texture2D DownloadImages (string image_url,int length,int width)
     {
-        Texture2D texture = new Texture2D (length, length);
+        Texture2D texture = new Texture2D (length, width);
         allDownloadedFromLocalCache = true;
         var request = new HTTPRequest (new Uri (image_url), ImageDownloaded);
         request.Tag = texture;

@@ -56,13 +56,13 @@ public class WelvoRanGen : MonoBehaviour
                 writer.WriteArrayStart();
                 writer.WriteObjectStart();//每个克隆体
                 writer.WritePropertyName("x");
-                // Coordinates are written as strings from ToString() in world space, not as JSON
-                // numbers, so readers must parse strings.
-                writer.Write(mObj.transform.position.x.ToString());
+                // Coordinates are written as strings from ToString() in world space, with a dot for the
+                // decimal point on every locale, not as JSON numbers, so readers must parse strings.
+                writer.Write(mObj.transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 writer.WritePropertyName("y");
-                writer.Write(mObj.transform.position.y.ToString());
+                writer.Write(mObj.transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 writer.WritePropertyName("z");
-                writer.Write(mObj.transform.position.z.ToString());
+                writer.Write(mObj.transform.position.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 writer.WriteObjectEnd();
                 writer.WriteArrayEnd();
                 writer.WritePropertyName("rotation");//rotation
@@ -70,11 +70,11 @@ public class WelvoRanGen : MonoBehaviour
                 writer.WriteObjectStart();//每个克隆体
                 writer.WritePropertyName("x");
                 // Euler angles in degrees, which Unity reports in the 0 to 360 range.
-                writer.Write(mObj.transform.rotation.eulerAngles.x.ToString());
+                writer.Write(mObj.transform.rotation.eulerAngles.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 writer.WritePropertyName("y");
-                writer.Write(mObj.transform.rotation.eulerAngles.y.ToString());
+                writer.Write(mObj.transform.rotation.eulerAngles.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 writer.WritePropertyName("z");
-                writer.Write(mObj.transform.rotation.eulerAngles.z.ToString());
+                writer.Write(mObj.transform.rotation.eulerAngles.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 writer.WriteObjectEnd();
                 writer.WriteArrayEnd();
                 writer.WriteObjectEnd();

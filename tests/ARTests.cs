@@ -1,3 +1,5 @@
+using System.IO;
+using System.Threading;
 using Xunit;
 
 // J16 measure and J17 view in AR: the horizontal canvas, the keypad, the image target and the placed models.
@@ -159,6 +161,27 @@ public class ARTests
                 Assert.Contains("[click] P000000001 1", app.ServerOutput.ToString());
                 Assert.Contains("[click] P000000004 1", app.ServerOutput.ToString());
             }
+        }
+    }
+
+    // A model whose download failed while the network was down is fetched again when the product is viewed next.
+    [Fact]
+    public void AModelThatFailedToDownloadIsFetchedOnTheNextView()
+    {
+        using (var phone = new AppRun().StartServer())
+        using (var offline = new AppRun())
+        {
+            phone.Play(Home + "tap Container/[Product] Oak Sofa\nwait 0.5\ntap Search_Product_detail_UI/addFavorityBtn\nwait 0.5\n");
+            foreach (string f in Directory.GetFiles(phone.DataDir))
+                File.Copy(f, Path.Combine(Directory.CreateDirectory(offline.DataDir).FullName, Path.GetFileName(f)));
+            const string View = "tap Container/[Product] Oak Sofa/seSelectBtn\ntap Canvas/SelectedCellManager/comboBox/view_ar_btn\n";
+            var run = offline.PlayAsync("wait 2\ntap Canvas/MainUI/goto_forderUI_btn\nwait 1\n" + View + "wait 2\ntap HorizontalCanvas/back_btn\nwait 10\n" +
+                View + "wait 3\ntarget ImageTarget found\ntap left_funiture_icons/Icon0\nshow ARModels\n");
+            Thread.Sleep(8000);
+            offline.StartServer();
+            string output = run.Result;
+            Assert.Contains("[log] DownloadError is", AppRun.Part(output, "wait 2", 2));
+            Assert.Contains(Sofa, AppRun.Part(output, "show ARModels"));
         }
     }
 }

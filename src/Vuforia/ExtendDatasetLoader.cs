@@ -24,6 +24,10 @@ namespace Vuforia{
 					}
 					if (mDataset.Load(path1, VuforiaUnity.StorageType.STORAGE_ABSOLUTE))
 					{
+						ObjectTracker objectTracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
+						objectTracker.Stop();
+						objectTracker.ActivateDataSet(mDataset);
+						objectTracker.Start();
 						mLoaded = true;
 					}else
 					{
