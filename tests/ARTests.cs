@@ -1,5 +1,3 @@
-using System.IO;
-using System.Threading;
 using Xunit;
 
 // J16 measure and J17 view in AR: the horizontal canvas, the keypad, the image target and the placed models.
@@ -168,19 +166,16 @@ public class ARTests
     [Fact]
     public void AModelThatFailedToDownloadIsFetchedOnTheNextView()
     {
-        using (var phone = new AppRun().StartServer())
-        using (var offline = new AppRun())
+        const string View = "tap Container/[Product] Oak Sofa/seSelectBtn\ntap Canvas/SelectedCellManager/comboBox/view_ar_btn\nwait 2\n";
+        using (var app = new AppRun().StartServer())
         {
-            phone.Play(Home + "tap Container/[Product] Oak Sofa\nwait 0.5\ntap Search_Product_detail_UI/addFavorityBtn\nwait 0.5\n");
-            foreach (string f in Directory.GetFiles(phone.DataDir))
-                File.Copy(f, Path.Combine(Directory.CreateDirectory(offline.DataDir).FullName, Path.GetFileName(f)));
-            const string View = "tap Container/[Product] Oak Sofa/seSelectBtn\ntap Canvas/SelectedCellManager/comboBox/view_ar_btn\n";
-            var run = offline.PlayAsync("wait 2\ntap Canvas/MainUI/goto_forderUI_btn\nwait 1\n" + View + "wait 2\ntap HorizontalCanvas/back_btn\nwait 10\n" +
-                View + "wait 3\ntarget ImageTarget found\ntap left_funiture_icons/Icon0\nshow ARModels\n");
-            Thread.Sleep(8000);
-            offline.StartServer();
-            string output = run.Result;
-            Assert.Contains("[log] DownloadError is", AppRun.Part(output, "wait 2", 2));
+            app.Step(Home + "tap Container/[Product] Oak Sofa\nwait 0.5\ntap Search_Product_detail_UI/addFavorityBtn\nwait 0.5\ntap Search_Product_detail_UI/DetailBackbtn\n");
+            app.StopServer();
+            int online = app.Step("tap Canvas/MainUI/goto_forderUI_btn\nwait 1\n").Length;
+            string failed = app.Step(View + "tap HorizontalCanvas/back_btn\n").Substring(online);
+            app.StartServer();
+            string output = app.Step(View + "target ImageTarget found\ntap left_funiture_icons/Icon0\nshow ARModels\n");
+            Assert.Contains("[log] DownloadError is", failed);
             Assert.Contains(Sofa, AppRun.Part(output, "show ARModels"));
         }
     }
