@@ -111,7 +111,7 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
 
     private void OnDisable()
     {
-        StopCoroutine(AutoMove(3.0f));
+        StopAllCoroutines();
     }
 
 
@@ -128,6 +128,10 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
     //2.设置目标，向右滑动时的目标，向左滑动时的目标
     public void OnEndDrag(PointerEventData eventData)
     {
+        if (_data == null || _data.Count == 0)
+        {
+            return;
+        }
         if((eventData.position).x< prePointPos.x)
         {
             //说明向左滑动
@@ -189,6 +193,8 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
         if (www.error != null)
         {
             loadingState = DownloadState.DownloadError;
+            www.Dispose();
+            yield break;
         }
         else
         {
@@ -231,6 +237,7 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
         }
         scroller.ReloadData();
 
+        StopAllCoroutines();
         StartCoroutine(AutoMove(3.0f));
 
         loadingState = DownloadState.Downloaded;
@@ -244,6 +251,7 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
 
             if (_data.Count > 1)
             {
+                StopAllCoroutines();
                 StartCoroutine(AutoMove(3.0f));
             }
         }

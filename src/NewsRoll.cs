@@ -74,7 +74,7 @@ public class NewsRoll : MonoBehaviour
         else
         {
             yield return StartCoroutine(JsonParse.GetFurnitureSuitDataFromUrl(_data, www.text.Trim(), null, false));
-            for (int i=0;i<4;i++)
+            for (int i=0;i<4 && i<_data.Count;i++)
             {
                 StartCoroutine(Load(i,_data[i]));
             }
@@ -152,11 +152,13 @@ public class NewsRoll : MonoBehaviour
             if (currentTime > StaticFunctionList.overTime)
             {
                 www.Dispose();
-                break;
+                _image.sprite = Resources.Load<Sprite>("shibai");
+                yield break;
             }
             currentTime += StaticFunctionList.spanTime;
             yield return new WaitForSeconds(StaticFunctionList.spanTime);
         }
+        isDownLoadError = false;
         if (www.error != null)
         {
             www.Dispose();
@@ -207,6 +209,10 @@ public class NewsRoll : MonoBehaviour
         if (fingerId == gesture.fingerIndex)
         {
             fingerId = -1;
+        }
+        else
+        {
+            return;
         }
         end_Pivot_X = pivot.localPosition.x;
         moveDistance = end_Pivot_X - start_Pivot_X;

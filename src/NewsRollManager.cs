@@ -54,8 +54,8 @@ public class NewsRollManager : MonoBehaviour, IDragHandler, IBeginDragHandler, I
 
     void OnEnable()
     {
-        // Started by name so that StopCoroutine("AutoRoll") in OnBeginDrag can stop it. Both
-        // strings must match.
+        // Started by name (here and in OnEndDrag) so that StopCoroutine("AutoRoll") in OnBeginDrag
+        // can stop it. The strings must match.
         StartCoroutine("AutoRoll");
         scrollRect = GetComponent<ScrollRect>();
         _data = new List<Data>();
@@ -206,7 +206,9 @@ public class NewsRollManager : MonoBehaviour, IDragHandler, IBeginDragHandler, I
             if (currentTime > StaticFunctionList.overTime)
             {
                 www.Dispose();
-                break;
+                _image.sprite = Resources.Load<Sprite>("shibai");
+                Roll_icon_load = DownloadState.DownloadError;
+                yield break;
             }
             currentTime += StaticFunctionList.spanTime;
             yield return new WaitForSeconds(StaticFunctionList.spanTime);
@@ -309,6 +311,7 @@ public class NewsRollManager : MonoBehaviour, IDragHandler, IBeginDragHandler, I
         }
         MovePoint(index);
         scrollRect.enabled = true;
+        StartCoroutine("AutoRoll");
     }
 
     IEnumerator AutoRoll()
@@ -323,7 +326,7 @@ public class NewsRollManager : MonoBehaviour, IDragHandler, IBeginDragHandler, I
     private void RollTexture(int _currentPage)
     {
         // The dot and the move use the current index, which is then advanced. So each tick shows
-        // page index, and after page 3 it wraps to 0.
+        // page index, and after the last page (max_index - 1) it wraps to 0.
         MovePoint(index);
         switch (_currentPage)
         {
@@ -349,6 +352,10 @@ public class NewsRollManager : MonoBehaviour, IDragHandler, IBeginDragHandler, I
                 break;
             default:
                 break;
+        }
+        if (index >= max_index)
+        {
+            index = 0;
         }
     }
 

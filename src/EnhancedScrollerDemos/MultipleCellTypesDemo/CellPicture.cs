@@ -232,6 +232,8 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
                     {
                         icon_load_state = DownloadState.DownloadError;
                         Debuger.Log(www.error);
+                        www.Dispose();
+                        yield break;
                     }
                     Texture2D tex = www.texture;
                     product_icon_image.type = Image.Type.Simple;

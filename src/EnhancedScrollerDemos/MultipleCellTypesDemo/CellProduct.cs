@@ -105,6 +105,11 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 
 				icon_load_state = DownloadState.Downloading;
 
+				// The icon of the previous data was made at run time: release it with its texture.
+				if (product_icon_image.sprite != null) {
+					Destroy (product_icon_image.sprite.texture);
+					Destroy (product_icon_image.sprite);
+				}
 				product_icon_image.sprite = null;
 				StartCoroutine (loadProductImage ());
 			} 
@@ -227,7 +232,8 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 					if (www.error != null) {
 						icon_load_state = DownloadState.DownloadError;
 						Debuger.Log(www.error);
-
+						www.Dispose ();
+						yield break;
 					}
 					Texture2D tex = www.texture;
 					product_icon_image.type = Image.Type.Simple;

@@ -21,7 +21,11 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 		}
 		void OnDisable()
 		{
-			StopCoroutine (loadProductImage ());
+			StopAllCoroutines ();
+			// A load stopped here starts again on the next OnEnable.
+			if (icon_load_state == DownloadState.Downloading) {
+				icon_load_state = DownloadState.NotStart;
+			}
 		}
 
 		void OnEnable()
@@ -75,7 +79,8 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 					if (www.error != null) {
 						icon_load_state = DownloadState.DownloadError;
 						Debuger.Log(www.error);
-
+						www.Dispose ();
+						yield break;
 					}
 					Texture2D tex = www.texture;
 					brand_icon_image.type = Image.Type.Simple;

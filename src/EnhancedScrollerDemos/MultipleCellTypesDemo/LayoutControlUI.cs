@@ -125,7 +125,7 @@ public class TestCall : MonoBehaviour {
     
     public void call(string s = "tel://10000000000")
     {
-        Application.OpenURL("tel://10000000000");
+        Application.OpenURL(s);
     }
 
 

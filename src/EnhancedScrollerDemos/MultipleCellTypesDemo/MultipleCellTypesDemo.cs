@@ -206,6 +206,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 				}
 				else
 				{
+					display_when_finish_load_data_bypicture = false;
 					_data = product_data_by_time;
 					scroller.ReloadData();
 				}
@@ -237,6 +238,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 				}
 				else
 				{
+					display_when_finish_load_data_byproduct = false;
 					_data = picture_data_by_time;
 					scroller.ReloadData();
 				}
