@@ -105,11 +105,6 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 
 				icon_load_state = DownloadState.Downloading;
 
-				// The icon of the previous data was made at run time: release it with its texture.
-				if (product_icon_image.sprite != null) {
-					Destroy (product_icon_image.sprite.texture);
-					Destroy (product_icon_image.sprite);
-				}
 				product_icon_image.sprite = null;
 				StartCoroutine (loadProductImage ());
 			} 
