@@ -171,11 +171,11 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 			if(str.Equals("product"))
 			{
 				product_text_display_status.color = new Color(84f / 255f, 69f / 255f, 179f / 255f);
-				picture_text_display_status.color = picture_text_display_status.color = new Color(99f / 255f, 99 / 255f, 99 / 255f);
+				picture_text_display_status.color = picture_text_display_status.color = new Color(99f / 255f, 99f / 255f, 99f / 255f);
 			}
 			else
 			{
-				product_text_display_status.color = new Color(99f / 255f, 99 / 255f, 99 / 255f);
+				product_text_display_status.color = new Color(99f / 255f, 99f / 255f, 99f / 255f);
 				picture_text_display_status.color = picture_text_display_status.color = new Color(84f / 255f, 69f / 255f, 179f / 255f);
 			}
 		}
