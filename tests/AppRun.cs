@@ -57,6 +57,16 @@ public sealed class AppRun : IDisposable
 
     public readonly StringBuilder ServerOutput = new StringBuilder();
 
+    ProcessStartInfo PlayerInfo()
+    {
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 };
+        info.ArgumentList.Add(Dll("Player"));
+        info.Environment["UNITY_PERSISTENT_DATA"] = DataDir;
+        // Until the server runs, the proxy's port is closed: the network is down.
+        info.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + port;
+        return info;
+    }
+
     /// <summary>Runs the player on these commands (one a line) and returns what it printed.</summary>
     public string Play(string commands) { return PlayAsync(commands).Result; }
 
@@ -66,12 +76,9 @@ public sealed class AppRun : IDisposable
         string file = Path.Combine(DataDir, "commands.txt");
         Directory.CreateDirectory(DataDir);
         File.WriteAllText(file, commands.Replace("\r", "") + "\nquit\n");
-        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8 };
-        info.ArgumentList.Add(Dll("Player"));
+        ProcessStartInfo info = PlayerInfo();
+        info.RedirectStandardError = true;
         info.ArgumentList.Add(file);
-        info.Environment["UNITY_PERSISTENT_DATA"] = DataDir;
-        // Until the server runs, the proxy's port is closed: the network is down.
-        info.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + port;
         Process p = Process.Start(info);
         return System.Threading.Tasks.Task.Run(() =>
         {
@@ -95,10 +102,8 @@ public sealed class AppRun : IDisposable
     {
         if (player == null)
         {
-            var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 };
-            info.ArgumentList.Add(Dll("Player"));
-            info.Environment["UNITY_PERSISTENT_DATA"] = DataDir;
-            info.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + port;
+            ProcessStartInfo info = PlayerInfo();
+            info.RedirectStandardInput = true;
             player = Process.Start(info);
             player.OutputDataReceived += (s, e) => { lock (printed) printed.AppendLine(e.Data); };
             player.BeginOutputReadLine();
