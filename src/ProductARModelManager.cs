@@ -92,7 +92,7 @@ public class ProductARModelManager : MonoBehaviour
 	{
 		if(_measure_plane != null)
 		{
-			return (GameObject) Instantiate(_measure_plane,_measure_plane.transform.position,_measure_plane.transform.rotation);
+			return Instantiate(_measure_plane,_measure_plane.transform.position,_measure_plane.transform.rotation);
 		}
 		return null;
 	}//end of function cloneGameObject()

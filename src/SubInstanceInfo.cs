@@ -37,10 +37,10 @@ public class SubInstanceInfo : MonoBehaviour {
 		
 		mModelInfo = _info;
 		
-		model = (GameObject) Instantiate(_info.model_object);
+		model = Instantiate(_info.model_object);
 		model.SetActive(true);
 		
-		size_obj = (GameObject) Instantiate(_info.size_object);
+		size_obj = Instantiate(_info.size_object);
 		size_obj.SetActive(false);
 		
 		model.transform.parent = parent_obj.transform;
@@ -63,10 +63,10 @@ public class SubInstanceInfo : MonoBehaviour {
 		
 		mModelInfo = _info;
 		
-		model = (GameObject) Instantiate(_info.model_object);
+		model = Instantiate(_info.model_object);
 		model.SetActive(true);
 
-		size_obj = (GameObject) Instantiate(_info.size_object);
+		size_obj = Instantiate(_info.size_object);
 		size_obj.SetActive(false);
 		
 		model.transform.parent = parent_obj.transform;
