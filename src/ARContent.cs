@@ -71,7 +71,7 @@ public class ARContent : MonoBehaviour
 
             if (EnhancedScrollerDemos.MultipleCellTypesDemo.SelectedCellManager.singleViewPara != null)
             {
-                FurnitureController5.instance.displayFurniture((EnhancedScrollerDemos.MultipleCellTypesDemo.SelectedCellManager.singleViewPara));
+                FurnitureController5.instance.displayFurniture(EnhancedScrollerDemos.MultipleCellTypesDemo.SelectedCellManager.singleViewPara);
 
                 if (ProductInfoParse.instance != null)
                 {

@@ -88,7 +88,7 @@ public class TestCameraAccess : MonoBehaviour {
 			float _scale_width= scale *_width;
 			float camera_dif = camera_width - _scale_width;
 			Debuger.Log(" Width camera dif is : "+camera_dif);
-			return new Rect((int)(camera_dif*0.5f),(0),(int)_scale_width,camera_height);
+			return new Rect((int)(camera_dif*0.5f),0,(int)_scale_width,camera_height);
 		}
 	}
 	/// <summary>
@@ -125,7 +125,7 @@ public class TestCameraAccess : MonoBehaviour {
 			float camera_dif = camera_width - _scale_width;
 			Debuger.Log(" Width camera dif is : "+camera_dif);
 			
-			return new Rect(camera_dif*0.5f+_rect.x*scale,(_rect.y*scale),_rect.width*scale,_rect.height*scale);
+			return new Rect(camera_dif*0.5f+_rect.x*scale,_rect.y*scale,_rect.width*scale,_rect.height*scale);
 		}
 	}
 	IEnumerator getImageFromVuforiaThread(){
