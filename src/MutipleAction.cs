@@ -75,7 +75,6 @@ public class MutipleAction : MonoBehaviour {
 
 	public void  resetModelAction(){
 		//重置动画
-		int count = subActionInfos.Count;
 		foreach (string _name in subActionInfos.Keys) {
 			resetModelAction(_name);
 		}
