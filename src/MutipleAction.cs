@@ -34,9 +34,9 @@ public class MutipleAction : MonoBehaviour {
 		LitJson.JsonData items = jsondata["submodels"];
 		for(int i=0;i<items.Count;i++){
 
-			SubActionInfo  aa = new SubActionInfo ((string)items[i]["openaction"],(string)items[i]["closeaction"],false);
+			SubActionInfo  subActionInfo = new SubActionInfo ((string)items[i]["openaction"],(string)items[i]["closeaction"],false);
 			
-			subActionInfos.Add((string)items[i]["submodelname"],aa);
+			subActionInfos.Add((string)items[i]["submodelname"],subActionInfo);
 
 		}
 		

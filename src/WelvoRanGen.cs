@@ -44,14 +44,14 @@ public class WelvoRanGen : MonoBehaviour
             writer.Write(icons[i].mModelInfo5.para.product_id);
             writer.WritePropertyName("instance");
             writer.WriteArrayStart();
-            int imx = icons[i].mModelInfo5.clone_objs.Count;
-            for (int iim = 0; iim < imx; iim++)
+            int clone_num = icons[i].mModelInfo5.clone_objs.Count;
+            for (int j = 0; j < clone_num; j++)
             {
                 writer.WriteObjectStart();
                 // Each clone becomes one "instance" entry. Position and rotation are each a
                 // one-element array holding an {x,y,z} object, e.g.
                 // "position":[{"x":"1.5","y":"0","z":"2"}].
-                GameObject mObj = icons[i].mModelInfo5.clone_objs[iim];
+                GameObject mObj = icons[i].mModelInfo5.clone_objs[j];
                 writer.WritePropertyName("position");//position
                 writer.WriteArrayStart();
                 writer.WriteObjectStart();//每个克隆体
