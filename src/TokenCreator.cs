@@ -21,8 +21,8 @@ public class TokenCreator:MonoBehaviour
 	/// <returns></returns>
 	public static string createToken(string deviceID = "test548736")
 	{
-		string tttt = deviceID+"6666666666";
-		deviceID = tttt.Substring(0, 10);
+		string paddedDeviceID = deviceID+"6666666666";
+		deviceID = paddedDeviceID.Substring(0, 10);
 		string token = string.Empty;
 		int randnum1 = UnityEngine.Random.Range(10, 99);
 		int randnum2 = UnityEngine.Random.Range(10, 99);
