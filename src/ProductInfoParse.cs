@@ -67,7 +67,7 @@ public class ProductInfoParse : MonoBehaviour {
     /// </summary>
     /// <param name="_url">the picture info url</param>
     /// <returns></returns>
-    private IEnumerator getPictureInfoAndDisplayWithProductDetailsUI(String _url)
+    private IEnumerator getPictureInfoAndDisplayWithPictureDetailsUI(String _url)
     {
 		Debuger.Log("url=====>"+_url);
         WWW json = new WWW(_url);
@@ -681,7 +681,7 @@ public class ProductInfoParse : MonoBehaviour {
 			if (_url.Contains(StaticFunctionList.picture_key))
 			{
 				parse_url = StaticFunctionList.getBasePictureInfoJsonURL()+"code="+getProductIdfromUrl(_url);
-				StartCoroutine(getPictureInfoAndDisplayWithProductDetailsUI(parse_url));
+				StartCoroutine(getPictureInfoAndDisplayWithPictureDetailsUI(parse_url));
 			}
 			else
 			{
