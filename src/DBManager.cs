@@ -275,7 +275,7 @@ public class DBManager : MonoBehaviour {
                 PictureListStruct picturelist = JsonMapper.ToObject<PictureListStruct>(result);
                 for (int i = 0; picturelist.data != null && i < _list.Count; i++)
                 {
-                    if (picturelist.updateFromProductStructList(_list[i] as PictureData))
+                    if (picturelist.updateFromPictureStructList(_list[i] as PictureData))
                     {
                         updatePictureInfo((_list[i] as PictureData).para);
                     }

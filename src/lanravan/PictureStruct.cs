@@ -32,7 +32,7 @@ namespace lanravan
 		public PictureListStruct()
 		{}
 
-		public bool updateFromProductStructList(PictureData _picture)
+		public bool updateFromPictureStructList(PictureData _picture)
 		{
 			for(int i = data.Count,j = 0; j<i; j++)
 			{
