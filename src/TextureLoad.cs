@@ -62,10 +62,10 @@ public class TextureLoad : MonoBehaviour {
           case HTTPRequestStates.Finished:
             if (resp.IsSuccess)
             {
-                HotBannerView texture = req.Tag as HotBannerView;
+                HotBannerView bannerView = req.Tag as HotBannerView;
                 Texture2D _img = new Texture2D(0,0);
                 _img.LoadImage(resp.Data);
-                texture.SetImage(_img);
+                bannerView.SetImage(_img);
                 allDownloadedFromLocalCache = allDownloadedFromLocalCache && resp.IsFromCache;
             }
             break;
