@@ -477,8 +477,8 @@ public class StaticFunctionList : MonoBehaviour {
 		if (otexture == null)
 			return null;
 
-		int iwidth = (int) otexture.width;
-		int iheight = (int) otexture.height;
+		int iwidth = otexture.width;
+		int iheight = otexture.height;
 		
 		Texture2D ntex = new Texture2D (otexture.width, otexture.height);
 		for (int i = 0; i < iheight; i++) {
@@ -603,7 +603,7 @@ public class StaticFunctionList : MonoBehaviour {
 	/// <param name="_picture_url">_picture_url.</param>
 	public static GameObject createPictureWithFrame(float _frame_width, float _frame_height, string _frame_url, float _picture_width, float _picture_height, string _picture_url)
 	{
-        GameObject imageObj = GameObject.Instantiate(MainUI.instance.wallFrame_Go) as GameObject;
+        GameObject imageObj = GameObject.Instantiate(MainUI.instance.wallFrame_Go);
 		if (imageObj == null)
 			return null;
 		CreatMural _createMural = imageObj.GetComponent<CreatMural>();
@@ -613,7 +613,7 @@ public class StaticFunctionList : MonoBehaviour {
 
 	public static GameObject createPictureWithFrameObject(float _frame_width, float _frame_height, string _frame_url, float _picture_width, float _picture_height, string _picture_url, GameObject _obj)
 	{
-		GameObject imageObj = GameObject.Instantiate(_obj) as GameObject;
+		GameObject imageObj = GameObject.Instantiate(_obj);
 		if (imageObj == null)
 			return null;
 		CreatMural _createMural = imageObj.GetComponent<CreatMural>();
@@ -623,7 +623,7 @@ public class StaticFunctionList : MonoBehaviour {
 
 	public static GameObject createPictureWithoutFrame (float _picture_width, float _picture_height, string _picture_url)
 	{
-		GameObject imageObj = GameObject.Instantiate(MainUI.instance.wallFrame_Go) as GameObject;
+		GameObject imageObj = GameObject.Instantiate(MainUI.instance.wallFrame_Go);
 		if (imageObj == null)
 			return null;
 		CreatMural _createMural = imageObj.GetComponent<CreatMural>();

@@ -26,7 +26,7 @@ namespace PelteVio
                 return null;
             }
 
-            ui = Instantiate(prefab) as GameObject;
+            ui = Instantiate(prefab);
             ui.name = _name;
             ui.transform.SetParent(_parent, false);
             m_dicUI[_name] = ui;
