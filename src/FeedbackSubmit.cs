@@ -147,12 +147,12 @@ public class FeedbackSubmit : MonoBehaviour {
         email_Address = contactWay_Text.text.Trim();
         information = info_Text.text.Trim();
 
-        string tempSearchString1 = System.Web.HttpUtility.UrlEncode(information);
+        string encodedInformation = System.Web.HttpUtility.UrlEncode(information);
         Debuger.Log("==================111111111111111");
 
         string token = TokenCreator.createToken("YOUR_TOKEN_KEY");
 
-        string url = StaticFunctionList.getFeedbackURL() + "?msg=" + tempSearchString1 + "&type=" + submitType + "&contact="+System.Web.HttpUtility.UrlEncode(email_Address)+"&userCode=" + StaticFunctionList.getDeviceUniqueId()+"&token="+token;
+        string url = StaticFunctionList.getFeedbackURL() + "?msg=" + encodedInformation + "&type=" + submitType + "&contact="+System.Web.HttpUtility.UrlEncode(email_Address)+"&userCode=" + StaticFunctionList.getDeviceUniqueId()+"&token="+token;
         Debuger.Log("222222222222222" + StaticFunctionList.getFeedbackURL());
         WWW www = new WWW(url);
         Debuger.Log("upload url is : " + StaticFunctionList.getFeedbackURL());
