@@ -78,9 +78,9 @@ public class FirstClassifyUI : MonoBehaviour {
 
             // 为点击事件添加监听
             GameObject thisObj = mImageList[i].gameObject;
-            var temo_i = i;
+            var index = i;
             thisObj.GetComponent<Button>().onClick.AddListener(delegate () {
-                AreaClassifyUI3.instance.OpenSecondClassifyUI(this, temo_i);
+                AreaClassifyUI3.instance.OpenSecondClassifyUI(this, index);
             });
         }
 

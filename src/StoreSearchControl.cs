@@ -155,10 +155,10 @@ public class StoreSearchControl : MonoBehaviour  ,IBeginDragHandler, IEndDragHan
 	}
 	public void OnEndDrag(PointerEventData eventData)
 	{
-		string test;
+		string info;
 		if(eventData.position.y>prePointPos.y&&note_no_more_product){
-		test="已经没有更多数据了！";
-		StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,test,0.5f));
+		info="已经没有更多数据了！";
+		StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,info,0.5f));
 		}
 		note_no_more_product=false;
 	}
