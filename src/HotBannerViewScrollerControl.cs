@@ -78,7 +78,7 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
 
         for (int i = _point_length; i < _length; i++)
         {
-            GameObject _point = Instantiate(pointPrefab) as GameObject;
+            GameObject _point = Instantiate(pointPrefab);
             _point.transform.SetParent(pointGroup.gameObject.transform);
             _point.transform.localScale = new Vector3(1, 1, 1);
             pointList.Add(_point);
@@ -117,7 +117,7 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        prePointPos = (Vector2)eventData.position;
+        prePointPos = eventData.position;
         //得到当前cell view index 的index
         _index = scroller.StartDataIndex;
         scroller.GetCellViewIndexAtPosition(0.5f);
@@ -132,7 +132,7 @@ public class HotBannerViewScrollerControl : MonoBehaviour,IBeginDragHandler,IEnd
         {
             return;
         }
-        if((eventData.position).x< prePointPos.x)
+        if(eventData.position.x< prePointPos.x)
         {
             //说明向左滑动
             _index = (_index + 1) % _data.Count;

@@ -223,11 +223,11 @@ public class ProductSearchControl : MonoBehaviour ,IBeginDragHandler, IEndDragHa
 		CellView cellView;
 		if (_data [dataIndex] is PictureData) {
 			cellView =scroller.GetCellView (pictureCellViewPrefab) as CellPictureSearch;
-			cellView.name = "[Picture] " + ((_data [dataIndex] as PictureData).para as PicturePara).pictureName;
+			cellView.name = "[Picture] " + (_data [dataIndex] as PictureData).para.pictureName;
 		}
 		else{
 			cellView = scroller.GetCellView (productCellViewPrefab) as CellProductSearch;
-			cellView.name = "[Product] " + ((_data [dataIndex] as ProductData).para as ProductPara).product_name;
+			cellView.name = "[Product] " + (_data [dataIndex] as ProductData).para.product_name;
 		}
 
 		cellView.SetData (_data [dataIndex]);
