@@ -35,8 +35,7 @@ public class CallPhoneFunction : MonoBehaviour
             }
             else
             {
-                string temp = _phone.Insert(3, s_devide);
-                return temp;
+                return _phone.Insert(3, s_devide);
             }
         }
         else// 如果小于3位，直接显示

@@ -371,7 +371,6 @@ public class StoreDestailControl : MonoBehaviour,IBeginDragHandler, IEndDragHand
         {
             www.Dispose();
             storeImage.sprite = Resources.Load<Sprite>("shibai");
-            storeImage.sprite = Resources.Load<Sprite>("shibai");
             isDownLoadError = true;
             
         }

@@ -171,12 +171,12 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 			if(str.Equals("product"))
 			{
 				product_text_display_status.color = new Color(84f / 255f, 69f / 255f, 179f / 255f);
-				picture_text_display_status.color = picture_text_display_status.color = new Color(99f / 255f, 99f / 255f, 99f / 255f);
+				picture_text_display_status.color = new Color(99f / 255f, 99f / 255f, 99f / 255f);
 			}
 			else
 			{
 				product_text_display_status.color = new Color(99f / 255f, 99f / 255f, 99f / 255f);
-				picture_text_display_status.color = picture_text_display_status.color = new Color(84f / 255f, 69f / 255f, 179f / 255f);
+				picture_text_display_status.color = new Color(84f / 255f, 69f / 255f, 179f / 255f);
 			}
 		}
 		
@@ -675,7 +675,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 					|| SelectedCellManager.selected_product_data_list.Count == 0)
 				{
 					string msg = "请选择需要删除的商品!";
-					StartCoroutine((MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, msg, 1.0f)));
+					StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, msg, 1.0f));
 				}
 				else
 				{
@@ -691,7 +691,7 @@ namespace EnhancedScrollerDemos.MultipleCellTypesDemo
 					|| SelectedCellManager.selected_picture_data_list.Count == 0)
 				{
 					string msg = "请选择需要删除的商品!";
-					StartCoroutine((MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, msg, 1.0f)));
+					StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news, MainUI.instance.Wrong_code_newsText, msg, 1.0f));
 				}
 				else
 				{
