@@ -126,7 +126,7 @@ public class StoreSearchControl : MonoBehaviour  ,IBeginDragHandler, IEndDragHan
 						}
 						else{
 							if(index_end>=step_num){
-								index_end-=10;
+								index_end-=step_num;
 							}else{
 								index_end=0;
 							}
