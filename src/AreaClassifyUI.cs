@@ -44,10 +44,6 @@ public class AreaClassifyUI : MonoBehaviour
     public Button bacBtn;//返回按钮
     public Button searchbtn;//搜索按钮
 
-
-    private static UnityEngine.Events.UnityAction xi;
-
-    private static UnityEngine.Events.UnityAction xj;
     /// <summary>
     /// Collapse every sub-menu when hidden, so the menu always reopens with all panels closed.
     /// </summary>
