@@ -130,10 +130,10 @@ public class ProductSearchControl : MonoBehaviour ,IBeginDragHandler, IEndDragHa
 	}
 	public void OnEndDrag(PointerEventData eventData)
 	{
-		string test;
+		string info;
 		if(eventData.position.y>prePointPos.y&&note_no_more_product){
-		test="已经没有更多数据了！";
-		StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,test,0.5f));
+		info="已经没有更多数据了！";
+		StartCoroutine(MainUI.instance.SetObjFalse(MainUI.instance.Wrong_code_news,MainUI.instance.Wrong_code_newsText,info,0.5f));
 		}
 		note_no_more_product=false;
 	}
@@ -223,11 +223,11 @@ public class ProductSearchControl : MonoBehaviour ,IBeginDragHandler, IEndDragHa
 		CellView cellView;
 		if (_data [dataIndex] is PictureData) {
 			cellView =scroller.GetCellView (pictureCellViewPrefab) as CellPictureSearch;
-			cellView.name = "[Picture] " + ((_data [dataIndex] as PictureData).para as PicturePara).pictureName;
+			cellView.name = "[Picture] " + (_data [dataIndex] as PictureData).para.pictureName;
 		}
 		else{
 			cellView = scroller.GetCellView (productCellViewPrefab) as CellProductSearch;
-			cellView.name = "[Product] " + ((_data [dataIndex] as ProductData).para as ProductPara).product_name;
+			cellView.name = "[Product] " + (_data [dataIndex] as ProductData).para.product_name;
 		}
 
 		cellView.SetData (_data [dataIndex]);
